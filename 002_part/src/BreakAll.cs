@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class BreakAll : MonoBehaviour
+{
+
+	// Use this for initialization
+	void Start ()
+	{
+	
+	}
+	
+	
+	void BreakChilds ()
+	{
+		
+	}	 
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+
+public class LeaderboardDemoObj : MonoBehaviour {
+    public crLeaderboardsCS Leaderboard;
+    public string PlayerName="Player 1";
+
+    private int score;
+    private float submitDelay;
+    private int minScore = 500;
+
+    private Rect demoArea = new Rect(20, 220, 200, 165);
+    private bool showGUI = true;
+	
+	// Use this for initialization
+    private void Start()
+    {
+        GenerateRandomScore();
+    }
+
+    private void GenerateRandomScore()
+    {
+        score = Random.Range(minScore, 900000);
+    }
+
+    private void OnGUI()
+    {
+        // While the board is open, only Back is drawn; Back hides the board and brings this panel
+        // back.
+        if (!showGUI)
+        {
+            if (GUI.Button(new Rect(10, 220, 50, 30), "Back"))
+            {
+                Leaderboard.scriptEnabled = false;
+                showGUI = true;
+            }
+            //Prevent the controls from becoming active for 3 seconds after a submit
+            return;
+        }
+        GUI.enabled = Time.time > submitDelay;
+
+        GUI.Box(demoArea, "Leader boards demo");
+        GUI.BeginGroup(demoArea);
+
+        GUI.Label(new Rect(10, 40, 80, 25), "Player");
+        GUI.Label(new Rect(10, 75, 80, 25), "Score");
+
+        PlayerName = GUI.TextField(new Rect(100, 40, 80, 25), PlayerName);
+        GUI.Label(new Rect(100, 75, 80, 25), score.ToString());
+
+        if (GUI.Button(new Rect(10, 110, 80, 35), "Submit"))
+        {
+            // false means the board is not fetched again after this submit.
+            Leaderboard.SubmitScore(PlayerName, score,false);
+            submitDelay = Time.time + 3;
+            // A new random score is drawn after each submit, from minScore up to but not including
+            // 900000.
+            GenerateRandomScore();
+        }
+
+        if (GUI.Button(new Rect(100, 110, 80, 35), "View"))
+        {
+            Leaderboard.GetScores();
+            showGUI = false;
+        }
+
+        GUI.EndGroup();
+    }
+}
