@@ -203,6 +203,10 @@ namespace UnityEngine
                          .SelectMany(o => o.components.OfType<Animation>().ToList()))
                 if (a.isActiveAndEnabled) a.Advance(Time.deltaTime);
             CallAll("LateUpdate");
+            Camera.rendering = Camera.main;
+            foreach (var b in Live())
+                if (b.isActiveAndEnabled && b.started && b.go.renderer && b.go.renderer.isVisible) Call(b, "OnWillRenderObject");
+            Camera.rendering = null;
             GUI.BeginFrame();
             CallAll("OnGUI");
             GUI.EndFrame();
