@@ -30,6 +30,7 @@ public class Document_Buttons : MonoBehaviour {
 			text.GetComponent<UnityEngine.UI.Image>().SetNativeSize();
 			
 			text.localPosition = Vector3.zero;
+			text.SendMessage("ChangeText");
 			
 			for(int i = 0; i < transform.childCount; i++){
 				if(transform.GetChild(i) != onClicked){

@@ -10,7 +10,7 @@ public class Upgrade : MonoBehaviour {
 	}
 	
 	private void ShowUpgrades(){
-		string lastLevel = PlayerPrefs.GetString("LevelToPlay");
+		string lastLevel = PlayerPrefs.GetString("LevelToPlay","Night1");
 		string gameOver = PlayerPrefs.GetString("GameOver","false");
 		levelName = lastLevel ;
 		
