@@ -15,6 +15,7 @@ public class SendScore : MonoBehaviour
     public Transform registerComplete_alert, noConnection_alert, fillAll_alert, toolTip;
     public Transform loading;
     public bool alwaysRegister = false;
+    public string probeURL = "http://torlalio.co.ir";
     bool onSending;
     string u, e, p;
     int totalScore;
@@ -88,7 +89,7 @@ public class SendScore : MonoBehaviour
 
     IEnumerator SendMail()
     {
-        WWW www = new WWW("http://torlalio.co.ir");
+        WWW www = new WWW(probeURL);
         yield return www;
         // The probe counts as connected only if it downloaded at least one byte, so an empty reply
         // counts as offline.

@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate-mode GUI: nothing is drawn; what OnGUI draws in a frame is recorded
-// for the host, and the host presses buttons and types into text fields.
+// for the host, and the host presses buttons and types into text fields (the nth drawn in a frame).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -9,8 +10,8 @@ namespace UnityEngine
         public delegate void WindowFunction(int id);
         public static bool enabled = true;
         internal static List<string> drawing = new List<string>(), drawn = new List<string>();
-        internal static string pressed, pressing;
-        internal static readonly Queue<string> typed = new Queue<string>();
+        internal static (string text, int nth)? pressed, pressing;
+        internal static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
 
         internal static void BeginFrame()
         {
@@ -35,14 +36,16 @@ namespace UnityEngine
         public static void Label(Rect position, string text) => drawing.Add("Label:" + text);
         public static bool Button(Rect position, string text)
         {
+            int nth = drawing.Count(d => d == "Button:" + text);
             drawing.Add("Button:" + text);
-            if (!enabled || pressing != text) return false;
+            if (!enabled || pressing != (text, nth)) return false;
             pressing = null;
             return true;
         }
         public static string TextField(Rect position, string text)
         {
-            if (enabled && typed.Count > 0) text = typed.Dequeue();
+            int nth = drawing.Count(d => d.StartsWith("TextField:"));
+            if (enabled && typed.Remove(nth, out var t)) text = t;
             drawing.Add("TextField:" + text);
             return text;
         }

@@ -1,10 +1,12 @@
 // Stand-in for Unity's WWW and WWWForm: real HTTP requests (GET, or POST of a form) made when the
 // WWW is created; the scripts' URLs are inspector fields that runs and tests point at this machine.
+// The request is answered before the constructor returns, so a coroutine waiting on it resumes the
+// next frame whatever the frame rate; addresses off this machine are not reached (they fail as with
+// no network).
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -17,8 +19,7 @@ namespace UnityEngine
 
     public class WWW
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-        readonly Task task;
+        static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(10) };
         byte[] bytesValue = new byte[0];
         string errorValue;
 
@@ -26,17 +27,14 @@ namespace UnityEngine
         public WWW(string url, WWWForm form)
         {
             if (!url.Contains("://")) url = "http://" + url;
-            task = Fetch(url, form);
-        }
-
-        async Task Fetch(string url, WWWForm form)
-        {
             try
             {
-                using var response = form == null
-                    ? await client.GetAsync(url)
-                    : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
-                bytesValue = await response.Content.ReadAsByteArrayAsync();
+                var uri = new Uri(url);
+                if (!uri.IsLoopback) throw new HttpRequestException($"{uri.Host} is off this machine: the stand-in reaches only 127.0.0.1");
+                using var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, uri);
+                if (form != null) request.Content = new FormUrlEncodedContent(form.fields);
+                using var response = client.Send(request);
+                bytesValue = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
                 if (!response.IsSuccessStatusCode) errorValue = $"{(int)response.StatusCode} {response.ReasonPhrase}";
             }
             catch (Exception ex)
@@ -45,9 +43,9 @@ namespace UnityEngine
             }
         }
 
-        public bool isDone => task.IsCompleted;
-        public string error => isDone ? errorValue : null;
-        public byte[] bytes => isDone ? bytesValue : new byte[0];
+        public bool isDone => true;
+        public string error => errorValue;
+        public byte[] bytes => bytesValue;
         public int bytesDownloaded => bytes.Length;
         public string text => Encoding.UTF8.GetString(bytes);
 
@@ -57,7 +55,7 @@ namespace UnityEngine
             get
             {
                 var b = bytes;
-                if (b.Length < 24) return new Texture2D(8, 8);
+                if (b.Length < 24 || Encoding.ASCII.GetString(b, 1, 3) != "PNG") return new Texture2D(8, 8);
                 int Read(int at) => b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3];
                 return new Texture2D(Read(16), Read(20));
             }

@@ -155,8 +155,10 @@ namespace UnityEngine
             return condition();
         }
 
-        public static void PressGuiButton(string text) => GUI.pressed = text;
-        public static void TypeGui(string text) => GUI.typed.Enqueue(text);
+        /// <summary>Presses the nth button (0: the first) that OnGUI draws with this text in the next frame.</summary>
+        public static void PressGuiButton(string text, int nth = 0) => GUI.pressed = (text, nth);
+        /// <summary>Types the text into the nth text field (0: the first) that OnGUI draws.</summary>
+        public static void TypeGui(string text, int nth = 0) => GUI.typed[nth] = text;
         /// <summary>What OnGUI drew in the last frame ("Button:Submit", "Label:...", ...).</summary>
         public static IReadOnlyList<string> GuiDrawn => GUI.drawn;
 
