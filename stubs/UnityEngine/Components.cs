@@ -1,6 +1,7 @@
 // Stand-in for Unity's built-in components and assets (Camera, renderers, sprites, lights,
 // particles, meshes, animation, sound): the engine is not here, nothing is drawn or heard; these
-// keep the state the scripts set and read, and animation clips fire their events.
+// keep the state the scripts set and read, and animation clips fire their events (and switch
+// components by their m_Enabled curves).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -105,12 +106,38 @@ namespace UnityEngine
         public float time;
     }
 
+    public struct Keyframe
+    {
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+    }
+
+    public class AnimationCurve
+    {
+        public Keyframe[] keys;
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+        /// <summary>Straight lines between the keys, held flat before the first and after the last.</summary>
+        public float Evaluate(float t)
+        {
+            if (keys.Length == 0) return 0;
+            int i = Array.FindIndex(keys, k => k.time > t);
+            if (i == 0) return keys[0].value;
+            if (i < 0) return keys[keys.Length - 1].value;
+            Keyframe a = keys[i - 1], b = keys[i];
+            return a.value + (b.value - a.value) * (t - a.time) / (b.time - a.time);
+        }
+    }
+
     public class AnimationClip : Object
     {
         public float length = 1;
         public bool looping;
         public readonly List<AnimationEvent> events = new List<AnimationEvent>();
+        internal readonly List<(string path, Type type, string property, AnimationCurve curve)> curves = new List<(string, Type, string, AnimationCurve)>();
         public void AddEvent(AnimationEvent e) => events.Add(e);
+        /// <summary>A curve of the clip; only "m_Enabled" (a component's enabled, on at 0.5 or more) is sampled.</summary>
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) =>
+            curves.Add((relativePath, type, propertyName, curve));
     }
 
     public class AnimationState
@@ -122,7 +149,8 @@ namespace UnityEngine
         internal bool playing;
     }
 
-    /// <summary>Plays clips in time (deltaTime x speed) and sends their events to its object.</summary>
+    /// <summary>Plays clips in time (deltaTime x speed), sends their events to its object and turns
+    /// components on or off by the clips' m_Enabled curves.</summary>
     public class Animation : Behaviour
     {
         AnimationClip defaultClip;
@@ -145,8 +173,19 @@ namespace UnityEngine
             var s = this[name];
             if (s == null) { Debug.Log($"The animation state {name} could not be played because it couldn't be found!"); return false; }
             foreach (var other in states.Values.Where(o => o != s)) { other.playing = false; other.time = 0; }
-            if (!s.playing) { s.playing = true; s.time = 0; Fire(s, -1, 0); }
+            if (!s.playing) { s.playing = true; s.time = 0; Fire(s, -1, 0); Sample(s, 0); }
             return true;
+        }
+
+        void Sample(AnimationState s, float t)
+        {
+            foreach (var (path, type, property, curve) in s.clip.curves)
+            {
+                var c = property == "m_Enabled" && !destroyed ? (path == "" ? transform : transform.Find(path))?.GetComponent(type) : null;
+                bool on = curve.Evaluate(t) >= 0.5f;
+                if (c is Behaviour b) b.enabled = on;
+                else if (c is Renderer r) r.enabled = on;
+            }
         }
         public void Stop() { foreach (var s in states.Values) { s.playing = false; s.time = 0; } }
         public void Rewind() { foreach (var s in states.Values) s.time = 0; }
@@ -165,6 +204,7 @@ namespace UnityEngine
                 if (!s.playing) continue;
                 float from = s.time, len = s.clip.length;
                 s.time += dt * s.speed;
+                Sample(s, Math.Min(s.time, len));
                 if (s.time < len) { Fire(s, from, s.time); continue; }
                 Fire(s, from, len);
                 if (s.clip.looping && len > 0 && s.playing)
