@@ -106,9 +106,9 @@ public class DestructOthers : MonoBehaviour
         {
             float d = Mathf.Abs(Vector2.Distance(transform.position, target.position));
             // A target past half the radius gives a negative value, which OnStrike receives as it
-            // stands.
+            // stands, in whole units as OnStrike takes them.
             d = (getTargetRadious / 2) - d;
-            target.SendMessage("OnStrike", d * zarib);
+            target.SendMessage("OnStrike", (int)(d * zarib));
         }
     }
 }
