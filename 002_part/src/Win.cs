@@ -138,8 +138,8 @@ public class Win : MonoBehaviour {
 		bestTime_min.SendMessage("PrintNumber",min);
 	}
 
-	void GetHealth(int h){
-		health = h;
+	void GetHealth(float h){
+		health = (int)h;
 	}
 	
 	void GetLevelScore(int s){
