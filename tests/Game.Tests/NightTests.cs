@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class NightTests : TestBase
+{
+    public class Diver : MonoBehaviour { public int lost; void Lose() => lost++; }
+
+    static GameObject Add(string name, GameObject parent, params Type[] c) => Scenes.Add(name, parent ? parent.transform : null, c);
+    static T Get<T>(GameObject g) => g.GetComponent<T>();
+    static string Txt(GameObject g) => g.GetComponent<Text>().text;
+    static Sprite Sp(string name) => Resources.Load<Sprite>(name);
+    static GameObject Player(float y)
+    {
+        var p = Add("diver", null, typeof(BoxCollider2D), typeof(Diver));
+        p.tag = "Player";
+        p.transform.position = new Vector3(0, y);
+        return p;
+    }
+
+    [Fact]
+    public void J45_DynamiteTimersCountPauseWhilePlacingExplodeAndLoseAtZero()
+    {
+        GameObject timer = null, dyn = null, dynText = null, alert = null, player = null;
+        GameObject[] aims = new GameObject[2];
+        Load("Night1", () =>
+        {
+            var cam = Scenes.Camera("Night1_Camera");
+            alert = Add("onAlert", cam, typeof(SpriteRenderer), typeof(Animation), typeof(Alerting));
+            alert.renderer.enabled = false;
+            Add("setPoint", cam, typeof(Animation));
+            player = Player(0);
+            Add("point", null, typeof(SetPoint)).transform.position = new Vector3(0, 5);
+            timer = Add("timer", null, typeof(Text), typeof(AudioSource), typeof(Dynamite_Timer));
+            timer.tag = "Dynamite_Timer";
+            var t = Get<Dynamite_Timer>(timer);
+            t.inActiveSymbol = Add("off", null, typeof(SpriteRenderer)).transform;
+            t.dynamiteSymbol = Add("symbol", null, typeof(Animation)).transform;
+            t.dynamiteSymbol.animation.clip = Scenes.Clip("Blink", 1);
+            t.lowTime_audio = new AudioClip();
+            var times = Add("times", null, typeof(Dynamite_Times));
+            times.tag = "DynamiteTimes";
+            Get<Dynamite_Times>(times).times = new[] { 21, 2 };
+            for (int i = 0; i < 2; i++)
+                aims[i] = Add("Text", Add("aim" + (i + 1), times, typeof(Dynamite_MetrLine_Timer)), typeof(Text));
+            dyn = Add("dynamite", null, typeof(SpriteRenderer), typeof(AudioSource), typeof(Dynamite));
+            dynText = Add("count", null, typeof(Text));
+            Get<Dynamite>(dyn).text_timer = dynText.transform;
+            Get<Dynamite>(dyn).particle = Host.Prefab(new GameObject("boom", typeof(ParticleSystem)));
+        });
+        Host.Frames(2);
+        Assert.Equal(new[] { "00:20", "00:20", "00:02" }, new[] { Txt(timer), Txt(aims[0]), Txt(aims[1]) });
+        Host.Run(1.1f);
+        Assert.Equal("00:19", Txt(timer));
+        Assert.True(timer.audio.isPlaying);
+        Assert.Equal(1.05f, timer.audio.pitch, 3);
+        Assert.True(Get<Dynamite_Timer>(timer).dynamiteSymbol.animation.isPlaying);
+
+        // Placing the dynamite, as ObjectToSet_1 does: the timers pause, the dynamite counts down.
+        timer.SendMessage("OnPutDynamite");
+        dyn.SendMessage("StartTimer");
+        Assert.Equal("3", Txt(dynText));
+        Host.Run(3.1f);
+        Assert.Equal(new[] { "--:--", "00:19", "0" }, new[] { Txt(timer), Txt(aims[0]), Txt(dynText) });
+        Assert.False(alert.renderer.enabled);
+        Host.Run(1);
+        Assert.True(alert.renderer.enabled);
+        Assert.False(dyn.renderer.enabled);
+        Assert.Equal("", Txt(dynText));
+        Assert.True(Find<ParticleSystem>());
+        Host.Run(2);
+        Assert.False(dyn);
+
+        // Passing the checkpoint starts the next dynamite's time; at zero the player loses.
+        player.transform.position = new Vector3(0, 6);
+        Host.Frames(2);
+        Assert.Equal(19, PlayerPrefs.GetInt("Night1_aim1"));
+        Assert.Equal(new[] { "00:01", "00:01" }, new[] { Txt(timer), Txt(aims[1]) });
+        Host.Run(1.1f);
+        Assert.Equal(2, timer.audio.pitch);
+        Assert.Equal(0, Get<Diver>(player).lost);
+        Host.Run(1);
+        Assert.Equal(1, Get<Diver>(player).lost);
+        Assert.Equal("false", PlayerPrefs.GetString("Night1_dynamiteTimer"));
+    }
+}
