@@ -85,4 +85,48 @@ public class NightTests : TestBase
         Assert.Equal(1, Get<Diver>(player).lost);
         Assert.Equal("false", PlayerPrefs.GetString("Night1_dynamiteTimer"));
     }
+    [Fact]
+    public void J46_SarbandTouchedShowsItsBiographyAfterASecondAndUnlocks()
+    {
+        GameObject s = null, pop = null, bio = null, scroll = null, player = null;
+        Load("Night1", () =>
+        {
+            Scenes.Camera("Night1_Camera");
+            player = Player(-3);
+            new GameObject("bar") { tag = "Tools_Bar" };
+            pop = Add("popUp", null, typeof(Animation), typeof(PopUp));
+            var p = Get<PopUp>(pop);
+            p.popUp = Scenes.Clip("In", 0.5f, "PopUp_OnEnd1");
+            p.popDown = Scenes.Clip("Out", 0.5f, "DisableGameObject");
+            p.sendOnPopUp_OnEnd = true;
+            bio = Add("bio", pop, typeof(Image));
+            scroll = Add("scroll", pop, typeof(RectTransform), typeof(SarbandScrollMoveMent));
+            pop.SetActive(false);
+            s = Add("Sarband3", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(AudioSource), typeof(Sarband));
+            s.transform.position = new Vector3(0, 2);
+            s.collider2D.isTrigger = true;
+            var sb = Get<Sarband>(s);
+            sb.biography_Transform = bio.transform;
+            sb.resourcePath = "Bio/";
+            sb.popUp = pop.transform;
+            sb.particle_OnStrike = Host.Prefab(new GameObject("spark", typeof(ParticleSystem)));
+        });
+        Host.Run(0.5f);
+        Assert.Equal("Bio/3", Get<Image>(bio).sprite.name);
+        Assert.Equal("false", PlayerPrefs.GetString("Sarband3"));
+
+        player.transform.position = s.transform.position;
+        Host.Run(0.9f);
+        Assert.True(Find<ParticleSystem>());
+        Assert.False(pop.activeSelf);
+        Assert.True(Host.RunUntil(() => pop.activeSelf, 10));
+        Assert.Equal("true", PlayerPrefs.GetString("Sarband3"));
+        Assert.False(s.renderer.enabled);
+
+        // The game is paused under the pop-up; its opening clip ends, then the text scrolls in real time.
+        Host.Frames(120);
+        Assert.Equal(0, scroll.transform.localPosition.y);
+        Host.Frames(50);
+        Assert.InRange(scroll.transform.localPosition.y, 0.5f, 1.2f);
+    }
 }
