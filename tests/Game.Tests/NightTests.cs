@@ -129,4 +129,78 @@ public class NightTests : TestBase
         Host.Frames(50);
         Assert.InRange(scroll.transform.localPosition.y, 0.5f, 1.2f);
     }
+    [Fact]
+    public void J47_GuidesStepByTapHintsShowOnceAndTheChatBoxDropsAndHides()
+    {
+        GameObject player = null, hintPop = null, hint = null, box = null, pop = null, guide = null, shadow = null, enemy = null;
+        var clips = new[] { new AudioClip(), new AudioClip() };
+        Load("Night1", () =>
+        {
+            var cam = Scenes.Camera("Night1_Camera");
+            player = Player(0);
+            hintPop = Add("L2", Add("L1", Add("Guide", cam)));
+            hint = Add("L5", Add("L4", Add("L3", hintPop)), typeof(Image));
+            hintPop.SetActive(false);
+            var near = Add("hint", null, typeof(InGame_Guide1));
+            near.transform.position = new Vector3(0, 10);
+            Get<InGame_Guide1>(near).guideSprite = Sp("swim");
+            box = Add("box", Add("chatBox", cam), typeof(SpriteRenderer), typeof(Animation), typeof(BoxCollider2D), typeof(ChatBox));
+            box.tag = "ChatBox";
+            foreach (var c in new[] { "ChatBox_Down", "ChatBox_Up" }) box.animation.AddClip(Scenes.Clip(c, 0.5f), c);
+            box.SetActive(false);
+            var point = Add("talk", null, typeof(ChatBox_Point));
+            point.transform.position = new Vector3(0, 20);
+            Get<ChatBox_Point>(point).chatBox_text = Sp("hello");
+            pop = Add("guidePopUp", null, typeof(PopUp));
+            var steps = Add("steps", pop, typeof(InGame_Guide));
+            guide = Add("guide", steps, typeof(SpriteRenderer), typeof(Animation), typeof(BoxCollider2D), typeof(InGame_Guide_Child));
+            guide.animation.AddClip(Scenes.Clip("Guide_Invisible", 0.3f, "EndAnimation"), "Guide_Invisible");
+            guide.animation.AddClip(Scenes.Clip("Guide_Visible", 0.3f), "Guide_Visible");
+            shadow = Add("shadow", steps, typeof(SpriteRenderer), typeof(Animation));
+            foreach (var c in new[] { "Blur_Visible", "Blur_InVisible" }) shadow.animation.AddClip(Scenes.Clip(c, 0.3f), c);
+            var g = Get<InGame_Guide>(steps);
+            g.guide = guide.transform;
+            g.shadow = shadow.transform;
+            g.guideSprites = new[] { Sp("one"), Sp("two") };
+            pop.SetActive(false);
+            enemy = Add("enemy", null, typeof(AudioSource), typeof(Enemy_Speaking));
+            Get<Enemy_Speaking>(enemy).audioes = clips;
+        });
+        Host.Frames(2);
+        Assert.Contains(enemy.audio.clip, clips);
+
+        // A hint shows once as the diver swims by.
+        player.transform.position = new Vector3(0, 8);
+        Host.Step();
+        Assert.True(hintPop.activeSelf);
+        Assert.Equal("swim", Get<Image>(hint).sprite.name);
+        hintPop.SetActive(false);
+        Host.Frames(2);
+        Assert.False(hintPop.activeSelf);
+
+        // The chat box drops when the diver passes its point, goes up after 3 s and hides after 6 s.
+        player.transform.position = new Vector3(3, 20.1f);
+        Host.Step();
+        Assert.True(box.activeInHierarchy);
+        Assert.Equal("hello", box.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.True(box.animation.IsPlaying("ChatBox_Down"));
+        Host.Run(3.1f);
+        Assert.True(box.animation.IsPlaying("ChatBox_Up"));
+        Assert.False(box.collider2D.enabled);
+        Host.Run(3);
+        Assert.False(box.activeInHierarchy);
+
+        // The guide pop-up shows its pages one tap at a time, then closes and resumes the game.
+        pop.SetActive(true);
+        Assert.Equal("one", guide.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.True(shadow.animation.IsPlaying("Blur_Visible"));
+        Host.Tap(guide.transform.position);
+        Assert.False(guide.collider2D.enabled);
+        Host.Frames(20);
+        Assert.Equal("two", guide.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.True(guide.collider2D.enabled);
+        Host.Tap(guide.transform.position);
+        Assert.False(pop.activeSelf);
+        Assert.Equal(1, Time.timeScale);
+    }
 }
