@@ -203,4 +203,35 @@ public class NightTests : TestBase
         Assert.False(pop.activeSelf);
         Assert.Equal(1, Time.timeScale);
     }
+    [Fact]
+    public void J48_LevelChunkShowsItsChildrenNearThePlayerAndGoesOncePassed()
+    {
+        GameObject player = null, chunk = null, bg = null;
+        Action build = () =>
+        {
+            player = Player(0);
+            chunk = Add("chunk", null, typeof(Level_Appear));
+            chunk.transform.position = new Vector3(0, 30);
+            bg = Add("BackGround", chunk, typeof(SpriteRenderer));
+            Get<SpriteRenderer>(bg).sprite = Sp("sea");
+        };
+        Host.Scene("Day1", build);
+        Load("Night1", build);
+        Host.Frames(2);
+        Assert.Equal("Night_Sea", Get<SpriteRenderer>(bg).sprite.name);
+        Assert.False(bg.activeSelf);
+        player.transform.position = new Vector3(0, 6);
+        Host.Step();
+        Assert.True(bg.activeSelf);
+        player.transform.position = new Vector3(0, 56);
+        Host.Frames(2);
+        Assert.False(chunk);
+
+        Host.Load("Day1");
+        Host.Frames(2);
+        Assert.Equal("Day_Sea", Get<SpriteRenderer>(bg).sprite.name);
+        player.transform.position = new Vector3(0, -10);
+        Host.Frames(2);
+        Assert.True(chunk);
+    }
 }
