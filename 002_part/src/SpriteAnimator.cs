@@ -17,6 +17,8 @@ public class SpriteAnimator : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         GetComponent<SpriteRenderer>().sprite = null;
+        spriteIndex = -1;
+        hTimeToPlay = timeToPlay;
 
         // A negative enableOnStart shows the first frame without playing.
         if (enableOnStart >= 0)

@@ -234,4 +234,63 @@ public class NightTests : TestBase
         Host.Frames(2);
         Assert.True(chunk);
     }
+    [Fact]
+    public void J49_AmbientSoundsMoversSpriteLoopsAndCompassRun()
+    {
+        GameObject rnd = null, night = null, mover = null, anim = null, value = null;
+        var clips = new[] { new AudioClip(), new AudioClip() };
+        Host.Scene("LevelMenu", () => Scenes.Camera("LevelMenu_Camera"));
+        Host.Scene("Night1", () =>
+        {
+            rnd = Add("waves", null, typeof(AudioSource), typeof(RandomSound));
+            Get<RandomSound>(rnd).audioes = clips;
+            night = Add("owl", null, typeof(AudioSource), typeof(Night_RandomSound));
+            var a = night.audio;
+            (a.playOnAwake, a.clip) = (false, new AudioClip { length = 0.5f });
+            (Get<Night_RandomSound>(night).minSec, Get<Night_RandomSound>(night).maxSec) = (2, 2);
+            mover = Add("fish", null, typeof(Transform_Position));
+            mover.transform.localPosition = new Vector3(3, 0);
+            var m = Get<Transform_Position>(mover);
+            (m.plus_transformposition, m.mini, m.maxi) = (true, -2, 2);
+            anim = Add("lamp", null, typeof(SpriteRenderer), typeof(SpriteAnimator));
+            var sa = Get<SpriteAnimator>(anim);
+            (sa.sp, sa.timeToPlay, sa.delayBetweenSprites, sa.delayToRepeat) = (new[] { Sp("a"), Sp("b"), Sp("c") }, 2, 0.1f, 0.5f);
+            value = Add("value", null, typeof(Text));
+            var compass = Add("compass", null, typeof(Compass_Direction));
+            var c = Get<Compass_Direction>(compass);
+            c.player = Add("diver", null).transform;
+            c.aghrabe = Add("needle", null).transform;
+            c.value = value.transform;
+            compass.transform.eulerAngles = c.player.eulerAngles = new Vector3(0, 0, 300);
+            c.aghrabe.eulerAngles = new Vector3(0, 0, 30);
+        });
+        Load("MainMenu", () => Scenes.MainMenu());
+        Host.Frames(2);
+        var music = Find<Music>();
+        Application.LoadLevel("LevelMenu");
+        Host.Frames(2);
+        Assert.Same(music, Find<Music>());
+        Application.LoadLevel("Night1");
+        Host.Frames(2);
+        Assert.False(music);
+
+        Assert.Contains(rnd.audio.clip, clips);
+        Assert.Equal("90 E", Txt(value));
+        float lo = 9, hi = 0;
+        var sprites = "";
+        var sounds = "";
+        var was = false;
+        Host.RunUntil(() =>
+        {
+            lo = Math.Min(lo, mover.transform.localPosition.x);
+            hi = Math.Max(hi, mover.transform.localPosition.x);
+            var n = Get<SpriteRenderer>(anim).sprite?.name ?? "-";
+            if (!sprites.EndsWith(n)) sprites += n;
+            if (night.audio.isPlaying != was) sounds += (was = !was) ? "+" + (int)Time.time : ".";
+            return Time.time > 5;
+        });
+        Assert.Equal((1f, 5f), (lo, hi));
+        Assert.Equal("-abcabc", sprites);
+        Assert.Equal("+2.+4.", sounds);
+    }
 }
