@@ -293,4 +293,74 @@ public class NightTests : TestBase
         Assert.Equal("-abcabc", sprites);
         Assert.Equal("+2.+4.", sounds);
     }
+    [Fact]
+    public void J50_EffectsTurnFlickerFaceTheCameraAndGoAway()
+    {
+        GameObject rot = null, fire = null, cfx = null, wfx = null, parent = null, sparks = null, lamp = null, bb = null;
+        var mesh = new Mesh { vertices = new[] { Vector3.right } };
+        Load("Night1", () =>
+        {
+            new GameObject("cam", typeof(Camera)) { tag = "MainCamera" }.transform.position = new Vector3(0, 0, -10);
+            rot = Add("rot", null, typeof(CFX2_AutoRotate), typeof(CFX_InspectorHelp));
+            Get<CFX2_AutoRotate>(rot).speed = new Vector3(0, 0, 90);
+            fire = Add("fire", null, typeof(RotateFireBullet));
+            cfx = Add("cfx", null, typeof(ParticleSystem), typeof(CFX_AutoDestructShuriken));
+            wfx = Add("wfx", null, typeof(ParticleSystem), typeof(WFX_AutoDestructShuriken));
+            Get<WFX_AutoDestructShuriken>(wfx).OnlyDeactivate = true;
+            cfx.particleSystem.duration = wfx.particleSystem.duration = 1.2f;
+            parent = Add("parent", null, typeof(CFX_AutodestructWhenNoChildren));
+            Add("smoke", parent, typeof(WFX_Demo_DeleteAfterDelay));
+            sparks = Add("sparks", Add("fix", null, typeof(CFX_ShurikenThreadFix)), typeof(ParticleSystem));
+            (sparks.particleSystem.loop, sparks.particleSystem.playOnAwake) = (true, false);
+            lamp = Add("lamp", null, typeof(Light), typeof(WFX_LightFlicker));
+            bb = Add("bb", null, typeof(ParticleSystemRenderer), typeof(WFX_ParticleMeshBillboard));
+            bb.transform.eulerAngles = new Vector3(0, 0, 90);
+            Get<ParticleSystemRenderer>(bb).mesh = mesh;
+        });
+        Assert.False(sparks.particleSystem.enableEmission);
+        int flips = 0;
+        bool on = true;
+        Host.RunUntil(() =>
+        {
+            if (lamp.light.enabled != on) (on, flips) = (!on, flips + 1);
+            return Time.time > 1.1f;
+        });
+        Assert.True(sparks.particleSystem.IsAlive());
+        Assert.InRange(flips, 15, 20);
+        Assert.Equal(90 * Time.time, rot.transform.eulerAngles.z, 1);
+        Assert.Equal(360 - 30 * Time.time, fire.transform.eulerAngles.z, 1);
+        Assert.True(Get<ParticleSystemRenderer>(bb).mesh.vertices[0] == -Vector3.up && mesh.vertices[0] == Vector3.right);
+        Assert.False(parent);
+        Assert.True(cfx && wfx.activeSelf);
+        Host.Run(0.5f);
+        Assert.False(cfx);
+        Assert.True(wfx && !wfx.activeSelf);
+    }
+
+    [Fact]
+    public void J51_SpaceCyclesSixFiringModesWithTheirCooldowns()
+    {
+        Load("Night1", () =>
+        {
+            var bench = Add("bench", null, typeof(Test_Bullet)).GetComponent<Test_Bullet>();
+            bench.bullet = Host.Prefab(new GameObject("b"));
+            bench.middleLuncher = Add("m", bench.gameObject).transform;
+            (bench.rightLuncher = Add("r", bench.gameObject).transform).position = Vector3.right;
+            (bench.leftLuncher = Add("l", bench.gameObject).transform).position = -Vector3.right;
+        });
+        string Fire(int taps)
+        {
+            for (int i = 0; i <= taps; i++) { Host.Press(KeyCode.Space); Host.Step(); if (i < taps) { Host.Release(KeyCode.Space); Host.Step(); } }
+            Host.Run(0.9f);
+            Host.Release(KeyCode.Space);
+            Host.Run(0.6f);
+            var shots = GameObject.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().Where(o => o.name == "b(Clone)").ToList();
+            shots.ForEach(GameObject.Destroy);
+            return string.Join(",", shots.Select(o => o.transform.position.x));
+        }
+        Assert.Equal("0,0", Fire(0));
+        Assert.Equal("0,0,0,0", Fire(1));
+        Assert.Equal("1,-1,1,-1", Fire(0));
+        Assert.Equal("0,0", Fire(2));
+    }
 }
