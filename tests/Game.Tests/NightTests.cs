@@ -12,6 +12,15 @@ public class NightTests : TestBase
     static T Get<T>(GameObject g) => g.GetComponent<T>();
     static string Txt(GameObject g) => g.GetComponent<Text>().text;
     static Sprite Sp(string name) => Resources.Load<Sprite>(name);
+    static GameObject At(GameObject g, float y)
+    {
+        g.transform.position = new Vector3(0, y);
+        return g;
+    }
+    static void Clips(GameObject g, string endEvent, params string[] names)
+    {
+        foreach (var n in names) g.animation.AddClip(Scenes.Clip(n, 0.3f, n == names[0] ? endEvent : null), n);
+    }
     static GameObject Player(float y)
     {
         var p = Add("diver", null, typeof(BoxCollider2D), typeof(Diver));
@@ -32,7 +41,7 @@ public class NightTests : TestBase
             alert.renderer.enabled = false;
             Add("setPoint", cam, typeof(Animation));
             player = Player(0);
-            Add("point", null, typeof(SetPoint)).transform.position = new Vector3(0, 5);
+            At(Add("point", null, typeof(SetPoint)), 5);
             timer = Add("timer", null, typeof(Text), typeof(AudioSource), typeof(Dynamite_Timer));
             timer.tag = "Dynamite_Timer";
             var t = Get<Dynamite_Timer>(timer);
@@ -74,7 +83,7 @@ public class NightTests : TestBase
         Assert.False(dyn);
 
         // Passing the checkpoint starts the next dynamite's time; at zero the player loses.
-        player.transform.position = new Vector3(0, 6);
+        At(player, 6);
         Host.Frames(2);
         Assert.Equal(19, PlayerPrefs.GetInt("Night1_aim1"));
         Assert.Equal(new[] { "00:01", "00:01" }, new[] { Txt(timer), Txt(aims[1]) });
@@ -85,6 +94,7 @@ public class NightTests : TestBase
         Assert.Equal(1, Get<Diver>(player).lost);
         Assert.Equal("false", PlayerPrefs.GetString("Night1_dynamiteTimer"));
     }
+
     [Fact]
     public void J46_SarbandTouchedShowsItsBiographyAfterASecondAndUnlocks()
     {
@@ -102,8 +112,7 @@ public class NightTests : TestBase
             bio = Add("bio", pop, typeof(Image));
             scroll = Add("scroll", pop, typeof(RectTransform), typeof(SarbandScrollMoveMent));
             pop.SetActive(false);
-            s = Add("Sarband3", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(AudioSource), typeof(Sarband));
-            s.transform.position = new Vector3(0, 2);
+            s = At(Add("Sarband3", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(AudioSource), typeof(Sarband)), 2);
             s.collider2D.isTrigger = true;
             var sb = Get<Sarband>(s);
             sb.biography_Transform = bio.transform;
@@ -129,6 +138,7 @@ public class NightTests : TestBase
         Host.Frames(50);
         Assert.InRange(scroll.transform.localPosition.y, 0.5f, 1.2f);
     }
+
     [Fact]
     public void J47_GuidesStepByTapHintsShowOnceAndTheChatBoxDropsAndHides()
     {
@@ -141,23 +151,18 @@ public class NightTests : TestBase
             hintPop = Add("L2", Add("L1", Add("Guide", cam)));
             hint = Add("L5", Add("L4", Add("L3", hintPop)), typeof(Image));
             hintPop.SetActive(false);
-            var near = Add("hint", null, typeof(InGame_Guide1));
-            near.transform.position = new Vector3(0, 10);
-            Get<InGame_Guide1>(near).guideSprite = Sp("swim");
+            Get<InGame_Guide1>(At(Add("hint", null, typeof(InGame_Guide1)), 10)).guideSprite = Sp("swim");
             box = Add("box", Add("chatBox", cam), typeof(SpriteRenderer), typeof(Animation), typeof(BoxCollider2D), typeof(ChatBox));
             box.tag = "ChatBox";
-            foreach (var c in new[] { "ChatBox_Down", "ChatBox_Up" }) box.animation.AddClip(Scenes.Clip(c, 0.5f), c);
+            Clips(box, null, "ChatBox_Down", "ChatBox_Up");
             box.SetActive(false);
-            var point = Add("talk", null, typeof(ChatBox_Point));
-            point.transform.position = new Vector3(0, 20);
-            Get<ChatBox_Point>(point).chatBox_text = Sp("hello");
+            Get<ChatBox_Point>(At(Add("talk", null, typeof(ChatBox_Point)), 20)).chatBox_text = Sp("hello");
             pop = Add("guidePopUp", null, typeof(PopUp));
             var steps = Add("steps", pop, typeof(InGame_Guide));
             guide = Add("guide", steps, typeof(SpriteRenderer), typeof(Animation), typeof(BoxCollider2D), typeof(InGame_Guide_Child));
-            guide.animation.AddClip(Scenes.Clip("Guide_Invisible", 0.3f, "EndAnimation"), "Guide_Invisible");
-            guide.animation.AddClip(Scenes.Clip("Guide_Visible", 0.3f), "Guide_Visible");
+            Clips(guide, "EndAnimation", "Guide_Invisible", "Guide_Visible");
             shadow = Add("shadow", steps, typeof(SpriteRenderer), typeof(Animation));
-            foreach (var c in new[] { "Blur_Visible", "Blur_InVisible" }) shadow.animation.AddClip(Scenes.Clip(c, 0.3f), c);
+            Clips(shadow, null, "Blur_Visible", "Blur_InVisible");
             var g = Get<InGame_Guide>(steps);
             g.guide = guide.transform;
             g.shadow = shadow.transform;
@@ -170,7 +175,7 @@ public class NightTests : TestBase
         Assert.Contains(enemy.audio.clip, clips);
 
         // A hint shows once as the diver swims by.
-        player.transform.position = new Vector3(0, 8);
+        At(player, 8);
         Host.Step();
         Assert.True(hintPop.activeSelf);
         Assert.Equal("swim", Get<Image>(hint).sprite.name);
@@ -203,6 +208,7 @@ public class NightTests : TestBase
         Assert.False(pop.activeSelf);
         Assert.Equal(1, Time.timeScale);
     }
+
     [Fact]
     public void J48_LevelChunkShowsItsChildrenNearThePlayerAndGoesOncePassed()
     {
@@ -210,8 +216,7 @@ public class NightTests : TestBase
         Action build = () =>
         {
             player = Player(0);
-            chunk = Add("chunk", null, typeof(Level_Appear));
-            chunk.transform.position = new Vector3(0, 30);
+            chunk = At(Add("chunk", null, typeof(Level_Appear)), 30);
             bg = Add("BackGround", chunk, typeof(SpriteRenderer));
             Get<SpriteRenderer>(bg).sprite = Sp("sea");
         };
@@ -220,20 +225,21 @@ public class NightTests : TestBase
         Host.Frames(2);
         Assert.Equal("Night_Sea", Get<SpriteRenderer>(bg).sprite.name);
         Assert.False(bg.activeSelf);
-        player.transform.position = new Vector3(0, 6);
+        At(player, 6);
         Host.Step();
         Assert.True(bg.activeSelf);
-        player.transform.position = new Vector3(0, 56);
+        At(player, 56);
         Host.Frames(2);
         Assert.False(chunk);
 
         Host.Load("Day1");
         Host.Frames(2);
         Assert.Equal("Day_Sea", Get<SpriteRenderer>(bg).sprite.name);
-        player.transform.position = new Vector3(0, -10);
+        At(player, -10);
         Host.Frames(2);
         Assert.True(chunk);
     }
+
     [Fact]
     public void J49_AmbientSoundsMoversSpriteLoopsAndCompassRun()
     {
@@ -293,6 +299,7 @@ public class NightTests : TestBase
         Assert.Equal("-abcabc", sprites);
         Assert.Equal("+2.+4.", sounds);
     }
+
     [Fact]
     public void J50_EffectsTurnFlickerFaceTheCameraAndGoAway()
     {
