@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -96,6 +97,9 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type);
             c.go = this;
+            // A serialized string field (public or [SerializeField]) is never null: the inspector holds "".
+            foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (f.FieldType == typeof(string) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(c) == null) f.SetValue(c, "");
             components.Add(c);
             if (activeInHierarchy && !prefab && !Engine.building) Engine.Wake(c);
             return c;

@@ -35,8 +35,41 @@ public class MenuTests : TestBase
         return g;
     }
 
+    /// <summary>The menu's back button: up clip (ends with IsUp) and down clip.</summary>
+    static Animation BackBtn()
+    {
+        var a = Obj("back", null, -4).AddComponent<Animation>();
+        a.AddClip(Scenes.Clip("MainMenu_BackButtun_Up", 0.2f, "IsUp"), "MainMenu_BackButtun_Up");
+        a.AddClip(Scenes.Clip("MainMenu_BackButtun_Down", 0.2f), "MainMenu_BackButtun_Down");
+        a.gameObject.AddComponent<MainMenu_BackButton_ManageBlur>();
+        return a;
+    }
+
     static void Tap(GameObject g) => Host.Tap(g.transform.position);
     static string Next => PlayerPrefs.GetString("NextLevel");
+    static float Alpha(string fade) => Camera.main.transform.Find(fade).GetComponent<SpriteRenderer>().color.a;
+
+    static void Esc()
+    {
+        Host.Press(KeyCode.Escape);
+        Host.Step();
+        Host.Release(KeyCode.Escape);
+        Host.Step();
+    }
+
+    /// <summary>An inactive pop-up; with clips, its PopDown clip ends with DisableGameObject.</summary>
+    static PopUp Pop(string name, Transform parent, bool clips = true)
+    {
+        var g = Scenes.Add(name, parent, typeof(Animation));
+        var p = g.AddComponent<PopUp>();
+        if (clips)
+        {
+            p.popUp = Scenes.Clip("PopUp", 0.2f);
+            p.popDown = Scenes.Clip("PopDown", 0.2f, "DisableGameObject");
+        }
+        g.SetActive(false);
+        return p;
+    }
 
     [Fact]
     public void J4_ButtonsShrinkWhileHeldAndLoadByNameAndByTag()
@@ -82,5 +115,82 @@ public class MenuTests : TestBase
         Assert.Equal(new[] { "www.example.org" }, Host.OpenedUrls);
         Tap(quit);
         Assert.True(Host.QuitRequested);
+    }
+
+    [Fact]
+    public void J5_EscapeOpensPauseClosesTheTopPanelAndQuitsAfterExitGame()
+    {
+        PopUp pause = null;
+        Load("Day1", () => pause = Pop("pause", Scenes.Add("pause", Cam().transform).transform));
+        Host.Frames(2);
+        Esc();
+        Assert.True(pause.gameObject.activeSelf);
+        Assert.Equal(new[] { "OnPause" }, rx.got);
+        Assert.Equal(pause.transform, Find<BackButton>().target.Single());
+        Esc();
+        Assert.Equal(new[] { "OnPause" }, rx.got);
+
+        Assert.True(Host.RunUntil(() => Alpha("Fade1") == 0.99f));
+        Esc();
+        Assert.Equal(new[] { "OnPause", "OnResume" }, rx.got);
+        Assert.True(Host.RunUntil(() => !pause.gameObject.activeSelf && Alpha("Fade1") == 0));
+        Assert.Empty(Find<BackButton>().target);
+        Assert.Equal(1, Time.timeScale);
+
+        Camera.main.SendMessage("OnExitGame");
+        Esc();
+        Assert.True(Host.QuitRequested);
+    }
+
+    [Fact]
+    public void J5_WithoutPanelsEscapeLoadsBackOnceAndNotAfterALoss()
+    {
+        PlayerPrefs.SetString("LastLevelLoaded", "Intro");
+        Load("MainMenu", () => Cam("MainMenu_Camera"));
+        Host.Frames(2);
+        Esc();
+        Assert.Equal("Intro", Next);
+        Load("LevelMenu", () => Cam("LevelMenu_Camera").GetComponent<BackButton>().backButton = "MainMenu");
+        Host.Frames(2);
+        Esc();
+        Assert.Equal("MainMenu", Next);
+        Esc();
+        Assert.Equal(new[] { "OnEndLevel" }, rx.got);
+        Load("Day1", () => Scenes.Add("exit", Cam().transform).SetActive(false));
+        Host.Frames(2);
+        Camera.main.SendMessage("OnLoseLevel");
+        Esc();
+        Assert.False(Camera.main.transform.Find("exit").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void J5_BackButtonHidesTheBlurOnlyAfterItsUpClip()
+    {
+        PopUp win = null;
+        Animation back = null;
+        Load("MainMenu", () =>
+        {
+            Cam("MainMenu_Camera");
+            win = Pop("win", null);
+            win.pause = false;
+            win.blurOn = true;
+            back = BackBtn();
+            var go = Obj("go", win.transform, 2).AddComponent<GoToNextScene>();
+            go.popUp = win.transform;
+            go.backButton = back.transform;
+            go.back_onPopUp = true;
+        });
+        Host.Frames(2);
+        Tap(back.gameObject);
+        Assert.False(back.IsPlaying("MainMenu_BackButtun_Down"));
+        win.gameObject.SetActive(true);
+        Assert.True(back.IsPlaying("MainMenu_BackButtun_Up"));
+        Host.Run(0.5f);
+        var blur = Camera.main.transform.Find("Blur");
+        Assert.True(blur.collider2D.enabled);
+        Tap(back.gameObject);
+        Assert.True(back.IsPlaying("MainMenu_BackButtun_Down"));
+        Assert.True(blur.animation.IsPlaying("Blur_InVisible"));
+        Assert.False(blur.collider2D.enabled);
     }
 }
