@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests : TestBase
@@ -192,5 +193,78 @@ public class MenuTests : TestBase
         Assert.True(back.IsPlaying("MainMenu_BackButtun_Down"));
         Assert.True(blur.animation.IsPlaying("Blur_InVisible"));
         Assert.False(blur.collider2D.enabled);
+    }
+
+    [Fact]
+    public void J6_PopUpPausesFadesBlursAndRegistersThenClosesBack()
+    {
+        PopUp help = null;
+        GameObject open = null, close = null;
+        GraphicRaycaster ui = null;
+        Load("Day1", () =>
+        {
+            Cam();
+            new GameObject("player") { tag = "Player" };
+            help = Pop("help", null);
+            help.transform.position = new Vector3(3, 3, -9.5f);
+            help.blurOn = help.blurOff = true;
+            close = Obj("closePopUp_Button", help.transform, 2, 1);
+            open = Obj("open", null, -3);
+            open.AddComponent<Open_PopUp>().popUp = help.transform;
+            ui = new GameObject("ui", typeof(GraphicRaycaster), typeof(DisableUI_OnPopUp)).GetComponent<GraphicRaycaster>();
+        });
+        Host.Frames(2);
+        Tap(open);
+        var blur = Camera.main.transform.Find("Blur");
+        Assert.Equal(0.0001f, Time.timeScale);
+        Assert.Equal(new Vector3(0, 0, -9.5f), help.transform.position);
+        Assert.True(blur.collider2D.enabled);
+        Assert.False(ui.enabled);
+        Assert.Equal(help.transform, Find<BackButton>().target.Single());
+        Assert.True(Host.RunUntil(() => Alpha("Fade1") == 0.99f));
+
+        Tap(close);
+        Assert.True(Host.RunUntil(() => !help.gameObject.activeSelf));
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(blur.collider2D.enabled);
+        Assert.True(ui.enabled);
+        Assert.Empty(Find<BackButton>().target);
+        Assert.True(Host.RunUntil(() => Alpha("Fade1") == 0));
+    }
+
+    [Fact]
+    public void J6_HelpStaysShutAboveY10AndAChildPopUpHidesItsParent()
+    {
+        GameObject player = null, holder = null, open = null;
+        Load("Night1", () =>
+        {
+            Cam();
+            player = new GameObject("player") { tag = "Player" };
+            player.transform.position = new Vector3(0, 12);
+            holder = new GameObject("holder");
+            holder.SetActive(false);
+            Pop("box", holder.transform, false).isChild = true;
+            holder.transform.Find("box").gameObject.SetActive(true);
+            Obj("closePopUp_Button", holder.transform.Find("box"), 2, 1);
+            open = Obj("open", null, -3);
+            var o = open.AddComponent<Open_PopUp>();
+            o.popUp = holder.transform;
+            o.help = true;
+            o.openAuto_Delay = 1;
+        });
+        Host.Run(1.5f);
+        Assert.False(holder.activeSelf);
+        player.transform.position = Vector3.zero;
+        Tap(open);
+        Assert.Equal(holder.transform, Find<BackButton>().target.Single());
+        Tap(holder.transform.Find("box/closePopUp_Button").gameObject);
+        Assert.False(holder.activeSelf);
+        Assert.Empty(Find<BackButton>().target);
+
+        Camera.main.SendMessage("Out");
+        Assert.True(Host.RunUntil(() => Alpha("Fade1") == 1));
+        Camera.main.transform.Find("Fade2").SendMessage("Lose");
+        Assert.True(Host.RunUntil(() => Alpha("Fade2") == 0.8f));
+        Assert.True(Host.RunUntil(() => Alpha("Fade2") == 0));
     }
 }
