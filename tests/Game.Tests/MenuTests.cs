@@ -267,4 +267,64 @@ public class MenuTests : TestBase
         Assert.True(Host.RunUntil(() => Alpha("Fade2") == 0.8f));
         Assert.True(Host.RunUntil(() => Alpha("Fade2") == 0));
     }
+
+    /// <summary>A button inside the pop-up that leaves for the level once the pop-up has closed.</summary>
+    static GoToNextScene Leave(PopUp win, string level)
+    {
+        var g = Obj("go", win.transform, 2).AddComponent<GoToNextScene>();
+        g.popUp = win.transform;
+        g.levelName = level;
+        return g;
+    }
+
+    [Fact]
+    public void J7_LeavingClosesThePopUpThenShowsTheBlurThenLoads()
+    {
+        PopUp win = null;
+        Animation back = null;
+        Host.Scene("LevelMenu", () => Cam("LevelMenu_Camera"));
+        Load("MainMenu", () =>
+        {
+            Cam("MainMenu_Camera");
+            win = Pop("win", null);
+            back = BackBtn();
+            var go = Leave(win, "LevelMenu");
+            go.blurOn = go.back_onEndPopUp = true;
+            go.backButton = back.transform;
+        });
+        Host.Frames(2);
+        win.gameObject.SetActive(true);
+        Assert.True(Host.RunUntil(() => Alpha("Fade1") == 0.99f));
+        Tap(win.transform.Find("go").gameObject);
+        Assert.Equal(new[] { "OnEndLevel" }, rx.got);
+        Assert.True(Host.RunUntil(() => !win.gameObject.activeSelf));
+        Assert.True(back.IsPlaying("MainMenu_BackButtun_Down"));
+        Assert.True(Camera.main.transform.Find("Blur").collider2D.enabled);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Host.Run(0.3f);
+        Assert.Equal("LevelMenu", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void J7_BackKeyLeavesOnlyWhereAllowed()
+    {
+        PopUp stay = null, leave = null;
+        Host.Scene("Day1", () => Cam());
+        Load("LevelMenu", () =>
+        {
+            Cam("LevelMenu_Camera");
+            Leave(stay = Pop("stay", null), "Day1");
+            Leave(leave = Pop("leave", null), "Day1").onBackButton = true;
+        });
+        Host.Frames(2);
+        foreach (var (win, level) in new[] { (stay, "LevelMenu"), (leave, "Day1") })
+        {
+            win.gameObject.SetActive(true);
+            Assert.True(Host.RunUntil(() => Alpha("Fade1") == 0.99f));
+            Esc();
+            Assert.True(Host.RunUntil(() => !win.gameObject.activeSelf && Alpha("Fade1") == 0));
+            Host.Step();
+            Assert.Equal(level, Application.loadedLevelName);
+        }
+    }
 }
