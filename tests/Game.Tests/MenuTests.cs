@@ -327,4 +327,20 @@ public class MenuTests : TestBase
             Assert.Equal(level, Application.loadedLevelName);
         }
     }
+
+    [Fact]
+    public void J8_ContinueLoadsTheSavedLevelAndIsGoneAtDay4()
+    {
+        System.Action menu = () => Obj("continue", Cam("MainMenu_Camera").transform, 2).AddComponent<Continue_Button>();
+        Host.Scene("Day2", () => Cam());
+        PlayerPrefs.SetString("LevelToPlay", "Day2");
+        Load("MainMenu", menu);
+        Host.Frames(2);
+        Tap(Find<Continue_Button>().gameObject);
+        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Day2"));
+        PlayerPrefs.SetString("LevelToPlay", "Day4");
+        Load("MainMenu", menu);
+        Host.Frames(2);
+        Assert.Null(Find<Continue_Button>());
+    }
 }
