@@ -343,4 +343,55 @@ public class MenuTests : TestBase
         Host.Frames(2);
         Assert.Null(Find<Continue_Button>());
     }
+
+    [Fact]
+    public void J9_LevelMenuLightsFinishedRowsMedalsAndFlagAndAnimates()
+    {
+        PlayerPrefs.SetString("LevelToPlay", "Day2");
+        PlayerPrefs.SetInt("Day1_Medal", 3);
+        PlayerPrefs.SetInt("Night1_Medal", 2);
+        PlayerPrefs.SetInt("Night2_Medal", 1);
+        GameObject menu = null;
+        System.Action scene = () =>
+        {
+            Cam("LevelMenu_Camera");
+            menu = new GameObject("levels", typeof(LevelMenu), typeof(Animation), typeof(LevelMenu_UIAnimation));
+            var ui = menu.GetComponent<LevelMenu_UIAnimation>();
+            menu.animation.AddClip(ui.enter = Scenes.Clip("enter", 1), "enter");
+            menu.animation.AddClip(ui.exit = Scenes.Clip("exit", 1), "exit");
+            for (int i = 1; i < 4; i++)
+            {
+                var row = Scenes.Add(i + "", menu.transform);
+                row.transform.localPosition = new Vector3(0, 2 * i - 4);
+                foreach (var (stage, x) in new[] { ("Night", -3), ("Day", 3) })
+                {
+                    var st = Scenes.Add(stage, row.transform, typeof(SpriteRenderer));
+                    st.renderer.enabled = false;
+                    for (int m = 1; m < 4; m++) Scenes.Add(m + "", st.transform, typeof(SpriteRenderer)).renderer.enabled = false;
+                    Obj("play_Button", st.transform, x, 0, "levelSelect").SetActive(false);
+                }
+                var flag = Scenes.Add("flag", row.transform, typeof(SpriteRenderer), typeof(SpriteAnimator)).GetComponent<SpriteAnimator>();
+                flag.renderer.enabled = false;
+                flag.sp = new[] { Resources.Load<Sprite>("flag") };
+                flag.enableOnStart = -1;
+            }
+        };
+        Load("LevelMenu", scene);
+        Host.Frames(2);
+        string Path(Transform t) => t == menu.transform ? "" : Path(t.parent) + "/" + t.name;
+        Assert.Equal(new[] { "/1/Night", "/1/Night/1", "/1/Night/2", "/1/Day", "/1/Day/1", "/1/Day/2", "/1/Day/3", "/1/flag",
+                "/2/Night", "/2/Night/1", "/2/flag" },
+            menu.GetComponentsInChildren<SpriteRenderer>().Where(r => r.enabled).Select(r => Path(r.transform)));
+        Assert.Empty(menu.GetComponentsInChildren<BoxCollider2D>());
+        Assert.True(menu.animation.IsPlaying("enter"));
+
+        PlayerPrefs.SetString("LevelToPlay", "Day4");
+        PlayerPrefs.SetString("GameOver", "true");
+        Load("LevelMenu", scene);
+        Host.Frames(2);
+        Assert.Equal(6, menu.GetComponentsInChildren<BoxCollider2D>().Length);
+        Tap(menu.transform.Find("3/Night/play_Button").gameObject);
+        Assert.Equal("Night3", Next);
+        Assert.True(menu.animation.IsPlaying("exit"));
+    }
 }
