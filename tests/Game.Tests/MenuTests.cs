@@ -394,4 +394,17 @@ public class MenuTests : TestBase
         Assert.Equal("Night3", Next);
         Assert.True(menu.animation.IsPlaying("exit"));
     }
+
+    [Fact]
+    public void J10_WinningMovesLevelToPlayOnUntilGameOver()
+    {
+        foreach (var (level, next) in new[] { ("Night2", "Day2"), ("Day2", "Night3"), ("Day3", "Day4"), ("Night1", "Day4") })
+        {
+            if (level == "Night1") PlayerPrefs.SetString("GameOver", "true");
+            Load(level, () => Cam());
+            Host.Step();
+            Find<Transition>().SendMessage("SaveNextLevelName");
+            Assert.Equal(next, PlayerPrefs.GetString("LevelToPlay"));
+        }
+    }
 }
