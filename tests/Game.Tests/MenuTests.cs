@@ -6,7 +6,7 @@ using Xunit;
 
 public class MenuTests : TestBase
 {
-    /// <summary>Records the messages the menus send.</summary>
+    // Records the messages the menus send.
     public class Rx : MonoBehaviour
     {
         public List<string> got = new List<string>();
@@ -18,7 +18,7 @@ public class MenuTests : TestBase
 
     static Rx rx;
 
-    /// <summary>The main camera (input, back key, fades, blur) with the menu buttons and a recorder.</summary>
+    // The main camera (input, back key, fades, blur) with the menu buttons and a recorder.
     static GameObject Cam(string name = "Day1_Camera")
     {
         var c = Scenes.Camera(name);
@@ -27,7 +27,7 @@ public class MenuTests : TestBase
         return c;
     }
 
-    /// <summary>A tappable object (1x1 box) at a local position.</summary>
+    // A tappable object (1x1 box) at a local position.
     static GameObject Obj(string name, Transform parent, float x, float y = 0, string tag = "Untagged")
     {
         var g = Scenes.Add(name, parent, typeof(BoxCollider2D));
@@ -36,7 +36,7 @@ public class MenuTests : TestBase
         return g;
     }
 
-    /// <summary>The menu's back button: up clip (ends with IsUp) and down clip.</summary>
+    // The menu's back button: up clip (ends with IsUp) and down clip.
     static Animation BackBtn()
     {
         var a = Obj("back", null, -4).AddComponent<Animation>();
@@ -48,39 +48,28 @@ public class MenuTests : TestBase
 
     static void Tap(GameObject g) => Host.Tap(g.transform.position);
     static string Next => PlayerPrefs.GetString("NextLevel");
-    static float Alpha(string fade) => Camera.main.transform.Find(fade).GetComponent<SpriteRenderer>().color.a;
+    static Transform OnCam(string child) => Camera.main.transform.Find(child);
+    static float Alpha(string fade) => OnCam(fade).GetComponent<SpriteRenderer>().color.a;
 
-    static void Esc()
-    {
-        Host.Press(KeyCode.Escape);
-        Host.Step();
-        Host.Release(KeyCode.Escape);
-        Host.Step();
-    }
+    static void Esc() { Host.Press(KeyCode.Escape); Host.Step(); Host.Release(KeyCode.Escape); Host.Step(); }
 
-    /// <summary>An inactive pop-up; with clips, its PopDown clip ends with DisableGameObject.</summary>
+    // An inactive pop-up; with clips, its PopDown clip ends with DisableGameObject.
     static PopUp Pop(string name, Transform parent, bool clips = true)
     {
-        var g = Scenes.Add(name, parent, typeof(Animation));
-        var p = g.AddComponent<PopUp>();
-        if (clips)
-        {
-            p.popUp = Scenes.Clip("PopUp", 0.2f);
-            p.popDown = Scenes.Clip("PopDown", 0.2f, "DisableGameObject");
-        }
-        g.SetActive(false);
+        var p = Scenes.Add(name, parent, typeof(Animation), typeof(PopUp)).GetComponent<PopUp>();
+        if (clips) (p.popUp, p.popDown) = (Scenes.Clip("PopUp", 0.2f), Scenes.Clip("PopDown", 0.2f, "DisableGameObject"));
+        p.gameObject.SetActive(false);
         return p;
     }
 
     [Fact]
     public void J4_ButtonsShrinkWhileHeldAndLoadByNameAndByTag()
     {
-        GameObject menu = null, play = null, day2 = null;
+        GameObject menu = null, day2 = null;
         Load("Day1", () =>
         {
             Cam();
             menu = Obj("mainMenu_Button", null, 2);
-            play = Obj("play_Button", Scenes.Add("Night", Scenes.Add("3", null).transform).transform, 4, 0, "levelSelect");
             day2 = Obj("Day2", null, -2, 0, "levelMenu");
         });
         Host.Frames(2);
@@ -91,9 +80,6 @@ public class MenuTests : TestBase
         Host.Step();
         Assert.Equal(1f, menu.transform.localScale.x);
         Assert.Equal("MainMenu", Next);
-
-        Tap(play);
-        Assert.Equal("Night3", Next);
         Tap(day2);
         Assert.Equal("Day2", Next);
     }
@@ -144,7 +130,7 @@ public class MenuTests : TestBase
     }
 
     [Fact]
-    public void J5_WithoutPanelsEscapeLoadsBackOnceAndNotAfterALoss()
+    public void J5_WithoutPanelsEscapeLoadsBackOnceOrOpensExitButNotAfterALoss()
     {
         PlayerPrefs.SetString("LastLevelLoaded", "Intro");
         Load("MainMenu", () => Cam("MainMenu_Camera"));
@@ -159,9 +145,13 @@ public class MenuTests : TestBase
         Assert.Equal(new[] { "OnEndLevel" }, rx.got);
         Load("Day1", () => Scenes.Add("exit", Cam().transform).SetActive(false));
         Host.Frames(2);
+        var exit = OnCam("exit").gameObject;
+        Esc();
+        Assert.True(exit.activeSelf);
+        exit.SetActive(false);
         Camera.main.SendMessage("OnLoseLevel");
         Esc();
-        Assert.False(Camera.main.transform.Find("exit").gameObject.activeSelf);
+        Assert.False(exit.activeSelf);
     }
 
     [Fact]
@@ -173,8 +163,7 @@ public class MenuTests : TestBase
         {
             Cam("MainMenu_Camera");
             win = Pop("win", null);
-            win.pause = false;
-            win.blurOn = true;
+            (win.pause, win.blurOn) = (false, true);
             back = BackBtn();
             var go = Obj("go", win.transform, 2).AddComponent<GoToNextScene>();
             go.popUp = win.transform;
@@ -187,7 +176,7 @@ public class MenuTests : TestBase
         win.gameObject.SetActive(true);
         Assert.True(back.IsPlaying("MainMenu_BackButtun_Up"));
         Host.Run(0.5f);
-        var blur = Camera.main.transform.Find("Blur");
+        var blur = OnCam("Blur");
         Assert.True(blur.collider2D.enabled);
         Tap(back.gameObject);
         Assert.True(back.IsPlaying("MainMenu_BackButtun_Down"));
@@ -199,7 +188,7 @@ public class MenuTests : TestBase
     public void J6_PopUpPausesFadesBlursAndRegistersThenClosesBack()
     {
         PopUp help = null;
-        GameObject open = null, close = null;
+        GameObject open = null;
         GraphicRaycaster ui = null;
         Load("Day1", () =>
         {
@@ -208,14 +197,14 @@ public class MenuTests : TestBase
             help = Pop("help", null);
             help.transform.position = new Vector3(3, 3, -9.5f);
             help.blurOn = help.blurOff = true;
-            close = Obj("closePopUp_Button", help.transform, 2, 1);
+            Obj("closePopUp_Button", help.transform, 2, 1);
             open = Obj("open", null, -3);
             open.AddComponent<Open_PopUp>().popUp = help.transform;
             ui = new GameObject("ui", typeof(GraphicRaycaster), typeof(DisableUI_OnPopUp)).GetComponent<GraphicRaycaster>();
         });
         Host.Frames(2);
         Tap(open);
-        var blur = Camera.main.transform.Find("Blur");
+        var blur = OnCam("Blur");
         Assert.Equal(0.0001f, Time.timeScale);
         Assert.Equal(new Vector3(0, 0, -9.5f), help.transform.position);
         Assert.True(blur.collider2D.enabled);
@@ -223,7 +212,7 @@ public class MenuTests : TestBase
         Assert.Equal(help.transform, Find<BackButton>().target.Single());
         Assert.True(Host.RunUntil(() => Alpha("Fade1") == 0.99f));
 
-        Tap(close);
+        Tap(help.transform.Find("closePopUp_Button").gameObject);
         Assert.True(Host.RunUntil(() => !help.gameObject.activeSelf));
         Assert.Equal(1, Time.timeScale);
         Assert.False(blur.collider2D.enabled);
@@ -263,12 +252,12 @@ public class MenuTests : TestBase
 
         Camera.main.SendMessage("Out");
         Assert.True(Host.RunUntil(() => Alpha("Fade1") == 1));
-        Camera.main.transform.Find("Fade2").SendMessage("Lose");
+        OnCam("Fade2").SendMessage("Lose");
         Assert.True(Host.RunUntil(() => Alpha("Fade2") == 0.8f));
         Assert.True(Host.RunUntil(() => Alpha("Fade2") == 0));
     }
 
-    /// <summary>A button inside the pop-up that leaves for the level once the pop-up has closed.</summary>
+    // A button inside the pop-up that leaves for the level once the pop-up has closed.
     static GoToNextScene Leave(PopUp win, string level)
     {
         var g = Obj("go", win.transform, 2).AddComponent<GoToNextScene>();
@@ -299,7 +288,7 @@ public class MenuTests : TestBase
         Assert.Equal(new[] { "OnEndLevel" }, rx.got);
         Assert.True(Host.RunUntil(() => !win.gameObject.activeSelf));
         Assert.True(back.IsPlaying("MainMenu_BackButtun_Down"));
-        Assert.True(Camera.main.transform.Find("Blur").collider2D.enabled);
+        Assert.True(OnCam("Blur").collider2D.enabled);
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Host.Run(0.3f);
         Assert.Equal("LevelMenu", Application.loadedLevelName);
@@ -323,7 +312,6 @@ public class MenuTests : TestBase
             Assert.True(Host.RunUntil(() => Alpha("Fade1") == 0.99f));
             Esc();
             Assert.True(Host.RunUntil(() => !win.gameObject.activeSelf && Alpha("Fade1") == 0));
-            Host.Step();
             Assert.Equal(level, Application.loadedLevelName);
         }
     }
@@ -352,6 +340,12 @@ public class MenuTests : TestBase
         PlayerPrefs.SetInt("Night1_Medal", 2);
         PlayerPrefs.SetInt("Night2_Medal", 1);
         GameObject menu = null;
+        GameObject Dark(string name, Transform parent)
+        {
+            var g = Scenes.Add(name, parent, typeof(SpriteRenderer));
+            g.renderer.enabled = false;
+            return g;
+        }
         System.Action scene = () =>
         {
             Cam("LevelMenu_Camera");
@@ -365,13 +359,11 @@ public class MenuTests : TestBase
                 row.transform.localPosition = new Vector3(0, 2 * i - 4);
                 foreach (var (stage, x) in new[] { ("Night", -3), ("Day", 3) })
                 {
-                    var st = Scenes.Add(stage, row.transform, typeof(SpriteRenderer));
-                    st.renderer.enabled = false;
-                    for (int m = 1; m < 4; m++) Scenes.Add(m + "", st.transform, typeof(SpriteRenderer)).renderer.enabled = false;
+                    var st = Dark(stage, row.transform);
+                    for (int m = 1; m < 4; m++) Dark(m + "", st.transform);
                     Obj("play_Button", st.transform, x, 0, "levelSelect").SetActive(false);
                 }
-                var flag = Scenes.Add("flag", row.transform, typeof(SpriteRenderer), typeof(SpriteAnimator)).GetComponent<SpriteAnimator>();
-                flag.renderer.enabled = false;
+                var flag = Dark("flag", row.transform).AddComponent<SpriteAnimator>();
                 flag.sp = new[] { Resources.Load<Sprite>("flag") };
                 flag.enableOnStart = -1;
             }
