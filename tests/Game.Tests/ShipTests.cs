@@ -1,0 +1,193 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Ship levels (J23-J30): a Day level with the camera and its panels, the joysticks and the player ship.</summary>
+public class ShipTests : TestBase
+{
+    GameObject p, cam;
+    EasyJoystick mv, bu, bo, sp;
+    static readonly Sprite[] Nums = Enumerable.Range(0, 10).Select(i => Resources.Load<Sprite>(i + "")).ToArray();
+
+    static Transform C(string n, Transform parent, params System.Type[] c) => Scenes.Add(n, parent, c).transform;
+    static T Get<T>(Transform t) => t.GetComponent<T>();
+    static Transform Off(Transform t) { t.gameObject.SetActive(false); return t; }
+    static BoxCollider2D Box(Transform t, float w, float h, bool trigger = true)
+    {
+        var b = t.GetComponent<BoxCollider2D>() ?? t.gameObject.AddComponent<BoxCollider2D>();
+        b.size = new Vector2(w, h);
+        b.isTrigger = trigger;
+        return b;
+    }
+    static Transform Digits(string n, Transform parent)
+    {
+        var d = C(n, parent, typeof(PrintNumbers));
+        for (int i = 0; i < 4; i++) C(i + "", d, typeof(SpriteRenderer));
+        Get<PrintNumbers>(d).numbers = Nums;
+        return d;
+    }
+    static string Shown(Transform d) => string.Concat(Enumerable.Range(0, 4).Reverse().Select(i => Get<SpriteRenderer>(d.Find(i + "")).sprite.name));
+    static Transform Scan(Transform parent)
+    {
+        var r = C("radius", parent, typeof(Animation), typeof(Player_GetTargets));
+        r.gameObject.layer = 2;
+        Box(r, 16, 10);
+        r.GetComponent<Animation>().clip = Scenes.Clip("Scan", 0.2f, "FinishGettingTargets");
+        return Off(r);
+    }
+    static Transform Aim(Transform parent) { var a = C("aim", parent); C("mark", a, typeof(SpriteRenderer)); return a; }
+    static Vector2 At(EasyJoystick j, float x, float y) => (Vector2)j.transform.position + new Vector2(x, y);
+
+    /// <summary>Loads the level: the camera with its panels, the ship (or what `player` builds) and the rest.</summary>
+    void Level(string level, System.Action extra = null, System.Action player = null) => Load(level, () =>
+    {
+        cam = Scenes.Camera(level + "_Camera");
+        cam.AddComponent<Camera_FollowTarget>();
+        Off(C("lose", cam.transform));
+        C("box", C("chatBox", cam.transform), typeof(SpriteRenderer)).gameObject.tag = "ChatBox";
+        Off(cam.transform.Find("chatBox/box"));
+        C("player_OnStrike_Alert", cam.transform, typeof(Animation)).animation.clip = Scenes.Clip("Strike", 0.5f);
+        C("onAlert", cam.transform, typeof(SpriteRenderer), typeof(Animation), typeof(AudioSource), typeof(Alerting)).animation.clip = Scenes.Clip("Alert", 1);
+        Off(C("banner", new GameObject("MissionComplete") { tag = "MissionComplete" }.transform));
+        (player ?? Ship)();
+        extra?.Invoke();
+    });
+
+    EasyJoystick Joy(string n, float x, Transform canvas)
+    {
+        var j = Scenes.Add(n, canvas, typeof(RectTransform), typeof(CanvasGroup), typeof(AudioSource), typeof(EasyJoystick));
+        j.transform.position = new Vector3(x, 100);
+        var e = j.GetComponent<EasyJoystick>();
+        e.stick = (RectTransform)C("stick", j.transform, typeof(RectTransform));
+        e.colorAlpha = new AlphaControll();
+        return e;
+    }
+
+    void Ship()
+    {
+        var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
+        mv = Joy("move", 100, canvas); bu = Joy("bullet", 500, canvas); bo = Joy("bomb", 600, canvas); sp = Joy("special", 700, canvas);
+        p = new GameObject("Player", typeof(AudioSource), typeof(BoxCollider2D), typeof(Player_Ship), typeof(Player_Ship_Moving),
+            typeof(Player_Ship_Weapons), typeof(Player_Ship_Trigger), typeof(Player_Ship_UI), typeof(Player_Ship_CheckEnemies)) { tag = "Player", layer = 9 };
+        var t = p.transform;
+        var model = C("model", t, typeof(SpriteRenderer));
+        var shield = Off(C("shield", t));
+        var smoke = Off(C("smoke", t));
+        var lun = C("luncher", t);
+        C("obj", lun, typeof(SpriteRenderer));
+        var mid = C("mid", lun);
+        mid.localPosition = new Vector3(0, 1);
+        C("pickUp_sound", t, typeof(AudioSource));
+        C("audioes", t, typeof(AudioSource));
+        var ui = C("UI", t);
+        var bar = C("bombs", ui, typeof(SpriteRenderer));
+        for (int i = 0; i < 7; i++) C(i + "", bar, typeof(SpriteRenderer));
+        var joyUi = C("bulletJoy", ui);
+        Off(C("fireBullet", joyUi));
+        var fuel = C("fuel", ui, typeof(Image), typeof(AudioSource));
+        fuel.GetComponent<AudioSource>().clip = new AudioClip { length = 1 };
+        fuel.GetComponent<AudioSource>().playOnAwake = false;
+
+        var s = p.GetComponent<Player_Ship>();
+        s.model = model;
+        s.particle_onDetroy = Host.Prefab(new GameObject("boom"));
+        var m = p.GetComponent<Player_Ship_Moving>();
+        m.moveJoy = mv;
+        var bullet = new GameObject("Player_Bullet_10", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Bullet1)) { layer = 12 };
+        Box(bullet.transform, 0.2f, 0.5f);
+        Off(C("fire", bullet.transform));
+        var w = p.GetComponent<Player_Ship_Weapons>();
+        w.luncher = lun; w.middleShootPosition = mid;
+        w.bomb_loading = C("bombLoad", ui, typeof(Image)); Get<Image>(w.bomb_loading).fillAmount = 0;
+        w.specialWeapon_loading = C("specialLoad", ui, typeof(Image)); Get<Image>(w.specialWeapon_loading).fillAmount = 0;
+        w.bulletCount_ui = C("bulletText", ui, typeof(Text));
+        w.bomb_bar_font = C("bombText", ui, typeof(Text));
+        w.specialWeapon_font = C("specialText", ui, typeof(Text));
+        w.bomb_bar = bar;
+        w.bombBars = new[] { Resources.Load<Sprite>("bar1"), Resources.Load<Sprite>("bar2"), Resources.Load<Sprite>("bar3") };
+        w.specialWeapon_chatBox = Resources.Load<Sprite>("chat");
+        w.bullet = Host.Prefab(bullet);
+        w.bomb = Host.Prefab(new GameObject("Player_Bomb_50"));
+        w.particle_luncher1 = Host.Prefab(new GameObject("flash"));
+        w.bulletJoy = bu; w.bombJoy = bo; w.specialWeaponJoy = sp;
+        var tr = p.GetComponent<Player_Ship_Trigger>();
+        tr.model = model; tr.shield = shield; tr.smoke = smoke;
+        var u = p.GetComponent<Player_Ship_UI>();
+        u.shield = shield; u.smoke = smoke; u.fuel_Bar = fuel; u.bullet_Count_OnJoyStick = joyUi;
+        u.health_bar = C("health", ui, typeof(Image));
+        u.score_text = Digits("score", ui);
+        var ce = p.GetComponent<Player_Ship_CheckEnemies>();
+        ce.minDistance = 6; ce.radiousToGetTarget = Scan(t); ce.aim = Aim(t); ce.enemies = new List<Transform>();
+    }
+
+    /// <summary>A target: a visible sprite with a trigger box and a HealthBar, tagged enemy.</summary>
+    static GameObject Target(string n, float x, float y, float health = 20, params System.Type[] more)
+    {
+        var e = new GameObject(n, new[] { typeof(SpriteRenderer), typeof(BoxCollider2D) }.Concat(more).Append(typeof(HealthBar)).ToArray()) { tag = "enemy" };
+        e.transform.position = new Vector3(x, y);
+        e.GetComponent<BoxCollider2D>().isTrigger = true;
+        e.GetComponent<HealthBar>().health = health;
+        return e;
+    }
+
+    /// <summary>A full enemy: Enemy, Enemy_Trigger, HealthBar with its bar, Scoring with its floating score.</summary>
+    static GameObject Foe(string n, float x, float y, float health)
+    {
+        var e = Target(n, x, y, health, typeof(Animation), typeof(Enemy), typeof(Enemy_Trigger), typeof(Scoring));
+        var h = e.GetComponent<HealthBar>();
+        h.health_object = C("hb", e.transform, typeof(RectTransform), typeof(Image));
+        h.health_bar = C("fill", h.health_object, typeof(Image));
+        Off(h.health_object);
+        var en = e.GetComponent<Enemy>();
+        en.onDay = Resources.Load<Sprite>("day");
+        en.onBroken_Day = Resources.Load<Sprite>("broken");
+        en.inMission = en.justForDay = true;
+        Digits("font", C("score", e.transform)).gameObject.AddComponent<Animation>().clip = Scenes.Clip("Float", 1);
+        return e;
+    }
+
+    [Fact]
+    public void J23_ShipSteersByJoystickDriftsForwardAndTiltsItsModelAtMost40Degrees()
+    {
+        Level("Day1");
+        var model = Find<Player_Ship>().model;
+        Host.Frames(2);
+        Vector3 a = p.transform.position;
+        Host.Run(1);
+        Assert.Equal(3, p.transform.position.y - a.y, 0);
+
+        Pointer.Down(mv.gameObject, At(mv, 100, 100));
+        Host.Run(1);
+        Assert.Equal(315, p.transform.eulerAngles.z, 2);
+        Assert.Equal(320, model.eulerAngles.z, 2);
+        Assert.Equal(model.position, p.transform.position);
+        a = p.transform.position;
+        Host.Run(1);
+        Assert.Equal(new Vector2(16.26f, 16.26f), (Vector2)(p.transform.position - a), new V2(0.3f));
+
+        Pointer.Drag(mv.gameObject, At(mv, -30, -40));
+        Host.Step();
+        Assert.Equal(90, p.transform.eulerAngles.z, 2);
+        Assert.Equal(40, model.eulerAngles.z, 2);
+        a = p.transform.position;
+        Host.Run(1);
+        Assert.Equal(-3, p.transform.position.x - a.x, 0);
+
+        Pointer.Up(mv.gameObject, At(mv, 0, 0));
+        p.SendMessage("EndLevel", true);
+        a = p.transform.position;
+        Host.Run(1);
+        Assert.Equal(a, p.transform.position);
+    }
+
+    class V2 : IEqualityComparer<Vector2>
+    {
+        readonly float tol;
+        public V2(float tol) => this.tol = tol;
+        public bool Equals(Vector2 a, Vector2 b) => (a - b).magnitude <= tol;
+        public int GetHashCode(Vector2 v) => 0;
+    }
+}
