@@ -183,6 +183,81 @@ public class ShipTests : TestBase
         Assert.Equal(a, p.transform.position);
     }
 
+    [Fact]
+    public void J24_JoystickFollowsThePointerWithinItsRadiusSpringsBackAndReleasesOnAlert()
+    {
+        Level("Day1");
+        Host.Frames(2);
+        var group = mv.GetComponent<CanvasGroup>();
+        Assert.Equal(0.5f, group.alpha);
+        Pointer.Down(mv.gameObject, At(mv, 26, 39));
+        Host.Step();
+        Assert.Equal(new Vector3(0.4f, 0.6f), mv.MoveInput());
+        Assert.Equal(1, group.alpha);
+        Pointer.Drag(mv.gameObject, At(mv, 0, -130));
+        Assert.Equal(new Vector2(0, -65), mv.stick.anchoredPosition);
+        Assert.Equal(new Vector3(0, -1), mv.MoveInput());
+
+        Pointer.Up(mv.gameObject, At(mv, 0, -130));
+        Host.Run(0.5f);
+        Assert.True(mv.stick.anchoredPosition.magnitude < 0.01f);
+        Assert.False(mv.IsPressed());
+        Assert.Equal(0.5f, group.alpha);
+
+        Pointer.Down(mv.gameObject, At(mv, 10, 0));
+        cam.transform.Find("onAlert").SendMessage("EnableAlert", (object)0f);
+        Assert.False(mv.IsPressed());
+    }
+
+    [Fact]
+    public void J25_WeaponsFireBulletsBombsAndTheSpecialWeapon()
+    {
+        Level("Day3", () => { Target("e1", 7, 2, 20, typeof(Enemy_Trigger)); Target("e2", -7, 3, 20, typeof(Enemy_Trigger)); });
+        var w = Find<Player_Ship_Weapons>();
+        Get<Player_Ship_Moving>(p.transform).speed = 0;
+        Assert.Equal("bar3", Get<SpriteRenderer>(w.bomb_bar).sprite.name);
+        Host.Frames(2);
+        Pointer.Down(bu.gameObject, At(bu, 0, 30));
+        Host.Run(0.5f);
+        Pointer.Up(bu.gameObject, At(bu, 0, 30));
+        Host.Step();
+        Assert.Equal("87", Get<Text>(w.bulletCount_ui).text);
+        Assert.Contains(Object.FindObjectsOfType(typeof(Bullet1)), b => b.name == "player_bullet_10");
+
+        p.SendMessage("FireBullet");
+        Pointer.Down(bu.gameObject, At(bu, 0, 30));
+        Host.Step();
+        var fire = (Bullet1)Object.FindObjectsOfType(typeof(Bullet1)).Single(b => b.name.EndsWith("_12"));
+        Assert.True(fire.transform.GetChild(0).gameObject.activeSelf);
+        Pointer.Up(bu.gameObject, At(bu, 0, 30));
+
+        Pointer.Down(bo.gameObject, At(bo, 0, 30));
+        Host.Run(0.5f);
+        Assert.Equal("5", Get<Text>(w.bomb_bar_font).text);
+        Assert.False(w.bomb_bar.Find("5").renderer.enabled);
+        Assert.True(w.bomb_bar.Find("4").renderer.enabled);
+        Assert.InRange(Get<Image>(w.bomb_loading).fillAmount, 0.4f, 0.6f);
+        Host.Run(0.6f);
+        Assert.Equal("4", Get<Text>(w.bomb_bar_font).text);
+        Pointer.Up(bo.gameObject, At(bo, 0, 30));
+        Assert.Equal(2, Object.FindObjectsOfType(typeof(GameObject)).Count(b => b.name == "player_bomb_50"));
+
+        var chat = cam.transform.Find("chatBox/box").gameObject;
+        Pointer.Down(sp.gameObject, At(sp, 0, 30));
+        Host.Step();
+        Pointer.Up(sp.gameObject, At(sp, 0, 30));
+        Assert.True(chat.activeSelf);
+        Assert.Equal("chat", Get<SpriteRenderer>(chat.transform).sprite.name);
+        Assert.Equal("1", Get<Text>(w.specialWeapon_font).text);
+        Host.Run(2.9f);
+        var hb = Object.FindObjectsOfType(typeof(HealthBar)).Cast<HealthBar>().ToList();
+        Assert.Equal(new[] { 20f, 20f }, hb.Select(h => h.health));
+        Host.Run(0.5f);
+        Assert.Equal(new[] { -9980f, -9980f }, hb.Select(h => h.health));
+        Host.Run(3);
+        Assert.False(chat.activeSelf);
+    }
+
     class V2 : IEqualityComparer<Vector2>
     {
         readonly float tol;
