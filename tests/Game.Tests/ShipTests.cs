@@ -258,6 +258,72 @@ public class ShipTests : TestBase
         Assert.False(chat.activeSelf);
     }
 
+    [Fact]
+    public void J26_ScanListsOnScreenTargetsAndTheShipAimsAtTheNearestTaggedOne()
+    {
+        GameObject near = null, far = null;
+        Level("Day1", () =>
+        {
+            Get<Player_Ship_Moving>(p.transform).speed = 0;
+            near = Target("near", 3, 1);
+            C("centerPos", near.transform).localPosition = new Vector3(0, 0.5f);
+            far = Target("far", -4, 4);
+            Target("out", 7, 4);
+            Target("low", 2, -4);
+            Target("u", -1.5f, 1).tag = "Untagged";
+        });
+        var ce = Find<Player_Ship_CheckEnemies>();
+        var lun = Find<Player_Ship_Weapons>().luncher;
+        Host.Run(0.5f);
+        Assert.Equal(new[] { "far", "near", "out", "u" }, ce.enemies.Select(e => e.name).OrderBy(n => n));
+        Assert.Equal(new Vector3(3, 1.5f), ce.aim.position);
+        Assert.True(ce.aim.GetChild(0).renderer.enabled);
+        Assert.Equal(new Vector3(3, 1.5f).normalized, lun.up);
+
+        Object.Destroy(near);
+        Host.Frames(2);
+        Assert.Equal(far.transform.position, ce.aim.position);
+        Assert.Equal(new Vector3(-1, 1).normalized, lun.up);
+        Object.Destroy(far);
+        Host.Frames(2);
+        Assert.False(ce.aim.GetChild(0).renderer.enabled);
+    }
+
+    class AngleLog : MonoBehaviour
+    {
+        public readonly List<Vector3> got = new List<Vector3>();
+        void GetAngle(Vector3 v) => got.Add(v);
+    }
+
+    [Fact]
+    public void J26_DiverAimsOnlyOnAlertAndEndsTheAlertWhenNoEnemyIsLeft()
+    {
+        GameObject e = null, g = null;
+        Level("Night1", () => e = Target("e", 2, 2), () =>
+        {
+            g = new GameObject("Diver", typeof(Player_Diver_CheckEnemies), typeof(AngleLog)) { tag = "Player" };
+            var d = g.GetComponent<Player_Diver_CheckEnemies>();
+            d.minDistance = 6; d.radiousToGetTarget = Scan(g.transform); d.aim = Aim(g.transform); d.enemies = new List<Transform>();
+        });
+        var log = g.GetComponent<AngleLog>().got;
+        var alert = cam.transform.Find("onAlert");
+        Host.Run(1);
+        Assert.Empty(log);
+        alert.SendMessage("EnableAlert", (object)0f);
+        Host.Run(0.5f);
+        Assert.Equal(new Vector3(2, 2), log.Last());
+        Assert.True(alert.renderer.enabled);
+
+        Object.Destroy(e);
+        Host.Run(3);
+        Assert.False(alert.renderer.enabled);
+        Assert.False(g.GetComponent<Player_Diver_CheckEnemies>().aim.gameObject.activeSelf);
+        int n = log.Count;
+        Host.Run(1.5f);
+        Assert.Equal(n, log.Count);
+        Assert.False(g.transform.Find("radius").gameObject.activeSelf);
+    }
+
     class V2 : IEqualityComparer<Vector2>
     {
         readonly float tol;
