@@ -324,6 +324,76 @@ public class ShipTests : TestBase
         Assert.False(g.transform.Find("radius").gameObject.activeSelf);
     }
 
+    static GameObject Put(string n, float y = 0, bool trigger = true)
+    {
+        var g = new GameObject(n, typeof(Animation));
+        g.transform.position = new Vector3(0, y);
+        g.animation.clip = Scenes.Clip("Take", 0.5f);
+        Box(g.transform, 1, 1, trigger);
+        return g;
+    }
+
+    [Fact]
+    public void J27_ShipPicksUpBoxesAndTakesHitsByOverlap()
+    {
+        PlayerPrefs.SetFloat("Day1_fuel", 0.5f);
+        Level("Day1", () => Get<Player_Ship_Moving>(p.transform).speed = 0);
+        var ui = Find<Player_Ship_UI>();
+        var w = Find<Player_Ship_Weapons>();
+        var tr = Find<Player_Ship_Trigger>();
+        Host.Frames(2);
+        Pointer.Down(bu.gameObject, At(bu, 0, 30));
+        Host.Step();
+        Pointer.Up(bu.gameObject, At(bu, 0, 30));
+        var hit = Put("enemy_bullet_30");
+        var fuel = Put("fuel_box_0.25");
+        Put("fire_bullet"); Put("bullet_box");
+        Host.Frames(2);
+        Assert.Equal(70, ui.health);
+        Assert.Equal(0.75f, ui.fuel, 2);
+        Assert.True(w.fireBullet);
+        Assert.Equal("90", Get<Text>(w.bulletCount_ui).text);
+        Assert.True(cam.transform.Find("player_OnStrike_Alert").animation.isPlaying);
+        Assert.True(fuel.animation.isPlaying);
+        Host.Run(1.5f);
+        Assert.False(fuel);
+        Put("health_box_20");
+        Object.Destroy(hit);
+        Host.Frames(2);
+        Assert.Equal(90, ui.health);
+
+        Put("shield");
+        Host.Step();
+        Put("enemy_bullet_30");
+        Host.Frames(2);
+        Assert.Equal(90, ui.health);
+        Assert.True(tr.shield.gameObject.activeSelf);
+        Host.Run(10);
+        Assert.False(tr.shield.gameObject.activeSelf);
+
+        var mine = Put("Min_20", 3);
+        mine.transform.position = p.transform.position;
+        Host.Frames(2);
+        Assert.Equal(70, ui.health);
+        Assert.False(mine.collider2D.enabled);
+        Assert.False(p.transform.Find("luncher/obj").renderer.enabled);
+        mine.transform.position = new Vector3(0, 3);
+        Host.Run(0.1f);
+        Assert.False(tr.model.renderer.enabled);
+        Host.Run(1.2f);
+        Assert.True(tr.model.renderer.enabled && mine.collider2D.enabled);
+
+        Put("Ship_1", 0.3f);
+        Host.Frames(2);
+        Assert.Equal(40, ui.health);
+        Assert.Equal(-1, p.transform.position.y);
+        Host.Run(1.5f);
+        tr.dec_health_wall = 1;
+        Put("wall", -1, false).tag = "wall";
+        Host.Frames(5);
+        Assert.Equal(36, ui.health);
+    }
+
     class V2 : IEqualityComparer<Vector2>
     {
         readonly float tol;
