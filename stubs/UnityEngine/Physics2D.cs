@@ -105,7 +105,7 @@ namespace UnityEngine
             if (a.isTrigger || b.isTrigger)
             {
                 a.gameObject.SendMessage("OnTrigger" + phase + "2D", b, SendMessageOptions.DontRequireReceiver);
-                if (b.Live && a.Live) b.gameObject.SendMessage("OnTrigger" + phase + "2D", a, SendMessageOptions.DontRequireReceiver);
+                if (phase == "Exit" || b.Live && a.Live) b.gameObject.SendMessage("OnTrigger" + phase + "2D", a, SendMessageOptions.DontRequireReceiver);
             }
             else if (phase != "Exit")
             {
