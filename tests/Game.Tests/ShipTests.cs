@@ -394,6 +394,38 @@ public class ShipTests : TestBase
         Assert.Equal(36, ui.health);
     }
 
+    [Fact]
+    public void J28_FuelDrainsByLevelHealthSmokesBelowAQuarterAndTheScoreShows()
+    {
+        PlayerPrefs.SetFloat("Day2_fuel", 0.201f);
+        Level("Day2", () => { Get<Player_Ship_Moving>(p.transform).speed = 0; Foe("Jip_1", 5, 3, 10); });
+        var ui = Find<Player_Ship_UI>();
+        var fuelSound = ui.fuel_Bar.audio;
+        Host.Step();
+        float f = ui.fuel;
+        Assert.False(fuelSound.isPlaying);
+        Host.Frames(10);
+        Assert.Equal(10 * 0.0003f * 0.75f, f - ui.fuel, 5);
+        Assert.Equal(ui.fuel, Get<Image>(ui.fuel_Bar).fillAmount);
+        Assert.True(fuelSound.isPlaying);
+        Assert.Equal(1, Get<Image>(ui.health_bar).fillAmount);
+
+        Put("enemy_bullet_76");
+        Host.Frames(2);
+        Assert.True(ui.smoke.gameObject.activeSelf);
+        Assert.Equal(0.24f, Get<Image>(ui.health_bar).fillAmount, 5);
+        Put("health_box_1");
+        Host.Frames(2);
+        Assert.False(ui.smoke.gameObject.activeSelf);
+
+        Host.Press("t");
+        Host.Step();
+        Assert.Equal("0100", Shown(ui.score_text));
+        Put("Min_25");
+        Host.Frames(2);
+        Assert.Contains(Object.FindObjectsOfType(typeof(GameObject)), g => g.name == "boom(Clone)");
+    }
+
     class V2 : IEqualityComparer<Vector2>
     {
         readonly float tol;
