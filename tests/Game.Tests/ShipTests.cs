@@ -426,6 +426,42 @@ public class ShipTests : TestBase
         Assert.Contains(Object.FindObjectsOfType(typeof(GameObject)), g => g.name == "boom(Clone)");
     }
 
+    [Fact]
+    public void J29_ShipAndDiverLoseStopAndShowTheLosePanelAfterTheirDelay()
+    {
+        PlayerPrefs.SetFloat("Day1_fuel", 0.001f);
+        PlayerPrefs.SetInt("Day1_LoseCount", 2);
+        Level("Day1");
+        var lose = cam.transform.Find("lose").gameObject;
+        Host.Frames(6);
+        Vector3 at = p.transform.position;
+        Host.Run(1.4f);
+        Assert.Equal(at, p.transform.position);
+        Assert.False(lose.activeSelf);
+        Assert.False(Find<Player_Ship_Weapons>().luncher);
+        Host.Run(0.2f);
+        Assert.True(lose.activeSelf);
+        Assert.False(cam.GetComponent<BackButton>());
+        Assert.Equal(3, PlayerPrefs.GetInt("Day1_LoseCount"));
+
+        Level("Night1", null, () =>
+        {
+            var d = new GameObject("Diver", typeof(AudioSource), typeof(Animation), typeof(Player_Diver)) { tag = "Player" };
+            d.animation.AddClip(Scenes.Clip("Player_Diver_Die", 2), "Player_Diver_Die");
+            C("UI", d.transform);
+        });
+        lose = cam.transform.Find("lose").gameObject;
+        Host.Frames(2);
+        GameObject.FindWithTag("Player").SendMessage("Lose");
+        Host.Run(0.9f);
+        Assert.True(GameObject.FindWithTag("Player").animation.IsPlaying("Player_Diver_Die"));
+        Assert.False(lose.activeSelf);
+        Host.Run(0.2f);
+        Assert.True(lose.activeSelf);
+        Assert.False(cam.GetComponent<BackButton>());
+        Assert.Equal(1, PlayerPrefs.GetInt("Night1_LoseCount"));
+    }
+
     class V2 : IEqualityComparer<Vector2>
     {
         readonly float tol;
