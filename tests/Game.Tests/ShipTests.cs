@@ -462,6 +462,51 @@ public class ShipTests : TestBase
         Assert.Equal(1, PlayerPrefs.GetInt("Night1_LoseCount"));
     }
 
+    void Shoot()
+    {
+        Pointer.Down(bu.gameObject, At(bu, 0, 30));
+        Host.Step();
+        Pointer.Up(bu.gameObject, At(bu, 0, 30));
+        Host.Run(0.5f);
+    }
+
+    [Fact]
+    public void J30_EnemiesTakeBulletDamageBreakScoreAndCreditTheMission()
+    {
+        GameObject foe = null, passed = null;
+        Level("Day1", () =>
+        {
+            Get<Player_Ship>(p.transform).maxEnemyToEndLevel = 1;
+            foe = Foe("Ship_EndLevel", 0, 4, 20);
+            passed = Foe("passed", 3, -3, 10);
+        });
+        var hb = foe.GetComponent<HealthBar>();
+        var ui = Find<Player_Ship_UI>();
+        p.SendMessage("EndLevel", true);
+        Host.Run(0.2f);
+        Assert.Equal("day", foe.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.True(hb.health_object.gameObject.activeSelf);
+        Assert.False(passed);
+        Assert.Equal("true", PlayerPrefs.GetString("Day1_Mission_passed"));
+        Assert.Equal("false", PlayerPrefs.GetString("Day1_Mission_Ship_EndLevel"));
+
+        Shoot();
+        Assert.Equal(10, hb.health);
+        Assert.Equal(0.5f, Get<Image>(hb.health_bar).fillAmount);
+        Assert.Equal("0000", Shown(ui.score_text));
+        Shoot();
+        Assert.Equal("broken", foe.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("Untagged", foe.tag);
+        Assert.False(foe.collider2D);
+        Assert.Equal("0100", Shown(foe.transform.Find("score/font")));
+        Assert.Equal("0100", Shown(ui.score_text));
+        Assert.Equal(1, PlayerPrefs.GetInt("Day1_Ship_EndLevel"));
+        Assert.Equal("true", PlayerPrefs.GetString("Day1_Mission_Ship_EndLevel"));
+        Assert.True(GameObject.FindWithTag("MissionComplete").transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal("true", PlayerPrefs.GetString("Day1_Mission_@MM@EndLevel"));
+        Assert.False(hb.health_object);
+    }
+
     class V2 : IEqualityComparer<Vector2>
     {
         readonly float tol;
