@@ -210,7 +210,7 @@ public class ShipTests : TestBase
         var w = Find<Player_Ship_Weapons>();
         Assert.Equal("bar3", Get<SpriteRenderer>(w.bomb_bar).sprite.name);
         Host.Frames(2);
-        Down(bu); Host.Run(0.5f); Up(bu);
+        Down(bu); Host.Run(0.5f); Up(bu); Host.Step();
         Assert.Equal("87", Get<Text>(w.bulletCount_ui).text);
 
         p.SendMessage("FireBullet");
