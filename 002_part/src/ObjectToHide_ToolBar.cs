@@ -44,6 +44,7 @@ public class ObjectToHide_ToolBar : MonoBehaviour {
 		fill_Image.fillAmount = 0 ;
 		fill = 0 ;
 	}
+	void ResetValue (){ Render(); }
 
 	void GetTarget (Transform t){
 		if(target){

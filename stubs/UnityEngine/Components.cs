@@ -1,7 +1,7 @@
 // Stand-in for Unity's built-in components and assets (Camera, renderers, sprites, lights,
 // particles, meshes, animation, sound): the engine is not here, nothing is drawn or heard; these
 // keep the state the scripts set and read, and animation clips fire their events (and switch
-// components by their m_Enabled curves).
+// components by their m_Enabled curves, set script fields by curves of their names).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -135,7 +135,8 @@ namespace UnityEngine
         public readonly List<AnimationEvent> events = new List<AnimationEvent>();
         internal readonly List<(string path, Type type, string property, AnimationCurve curve)> curves = new List<(string, Type, string, AnimationCurve)>();
         public void AddEvent(AnimationEvent e) => events.Add(e);
-        /// <summary>A curve of the clip; only "m_Enabled" (a component's enabled, on at 0.5 or more) is sampled.</summary>
+        /// <summary>A curve of the clip: "m_Enabled" is a component's enabled (on at 0.5 or more), any
+        /// other name a float field of the script.</summary>
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) =>
             curves.Add((relativePath, type, propertyName, curve));
     }
@@ -149,8 +150,8 @@ namespace UnityEngine
         internal bool playing;
     }
 
-    /// <summary>Plays clips in time (deltaTime x speed), sends their events to its object and turns
-    /// components on or off by the clips' m_Enabled curves.</summary>
+    /// <summary>Plays clips in time (deltaTime x speed), sends their events to its object, turns
+    /// components on or off by the clips' m_Enabled curves and sets script fields by the others.</summary>
     public class Animation : Behaviour
     {
         AnimationClip defaultClip;
@@ -181,9 +182,10 @@ namespace UnityEngine
         {
             foreach (var (path, type, property, curve) in s.clip.curves)
             {
-                var c = property == "m_Enabled" && !destroyed ? (path == "" ? transform : transform.Find(path))?.GetComponent(type) : null;
+                var c = !destroyed ? (path == "" ? transform : transform.Find(path))?.GetComponent(type) : null;
                 bool on = curve.Evaluate(t) >= 0.5f;
-                if (c is Behaviour b) b.enabled = on;
+                if (property != "m_Enabled") c?.GetType().GetField(property)?.SetValue(c, curve.Evaluate(t));
+                else if (c is Behaviour b) b.enabled = on;
                 else if (c is Renderer r) r.enabled = on;
             }
         }

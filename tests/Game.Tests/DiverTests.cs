@@ -1,0 +1,158 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class DiverTests : TestBase
+{
+    static GameObject cam, diver;
+
+    static GameObject A(string n, GameObject p, params Type[] t) => Scenes.Add(n, p ? p.transform : null, t);
+    static GameObject At(GameObject g, float x, float y) { g.transform.position = new Vector3(x, y); return g; }
+    static T C<T>(GameObject g) => g.GetComponent<T>();
+    static Transform Child(string path) => cam.transform.Find(path);
+    static bool Shown(string path) => Child(path).gameObject.activeSelf;
+    static BoxCollider2D Box(GameObject g, float size, bool trigger = true)
+    {
+        var b = g.GetComponent<BoxCollider2D>() ?? g.AddComponent<BoxCollider2D>();
+        b.size = Vector2.one * size;
+        b.isTrigger = trigger;
+        return b;
+    }
+    static Sprite S(string n) => new Sprite { name = n };
+
+    static EasyJoystick Joy(string n, GameObject canvas)
+    {
+        var j = C<EasyJoystick>(A(n, canvas, typeof(RectTransform), typeof(CanvasGroup), typeof(EasyJoystick)));
+        j.stick = (RectTransform)A("stick", j.gameObject, typeof(RectTransform)).transform;
+        j.colorAlpha = new AlphaControll();
+        return j;
+    }
+
+    static Transform Tools(string n)
+    {
+        var g = C<Game_Diver_UI_Invisible>(A(n, cam, typeof(Animation), typeof(Game_Diver_UI_Invisible)));
+        g.visible = Scenes.Clip("visible", .2f);
+        g.invisible = Scenes.Clip("invisible", .2f);
+        return g.transform;
+    }
+
+    /// <summary>Children "1".."n" each holding a child with the given component.</summary>
+    static Transform Icons(string n, GameObject p, int count, Type t)
+    {
+        var g = A(n, p);
+        for (int i = 1; i <= count; i++) A("i", A("" + i, g), t);
+        return g.transform;
+    }
+
+    /// <summary>PrintNumbers with children "0".."n-1" and digit sprites named "0".."9".</summary>
+    static GameObject Digits(GameObject g, int n)
+    {
+        for (int i = 0; i < n; i++) A("" + i, g, typeof(SpriteRenderer));
+        g.AddComponent<PrintNumbers>().numbers = Enumerable.Range(0, 10).Select(i => S("" + i)).ToArray();
+        return g;
+    }
+    static string Number(Transform t) =>
+        string.Concat(Enumerable.Range(0, t.childCount).Reverse().Select(i => C<SpriteRenderer>(t.Find("" + i).gameObject).sprite.name));
+
+    /// <summary>A night level: the camera with its children, the joysticks, the tool bar and the diver with its scripts.</summary>
+    static GameObject Night(string level = "Night1", Action build = null)
+    {
+        Load(level, () =>
+        {
+            cam = Scenes.Camera(level + "_Camera");
+            cam.AddComponent<Drag>();
+            cam.AddComponent<Camera_FollowTarget>();
+            A("onAlert", cam, typeof(SpriteRenderer), typeof(Animation), typeof(AudioSource), typeof(Alerting)).renderer.enabled = false;
+            foreach (var n in new[] { "Buttons", "Guide", "lose", "win" }) A(n, cam).SetActive(n.Length > 4);
+            A("0", A("chatBox", cam));
+            A("player_OnStrike_Alert", cam, typeof(Animation)).animation.clip = Scenes.Clip("strike", .3f);
+            new GameObject("toolBar", typeof(Image), typeof(ObjectToHide_ToolBar)) { tag = "Tools_Bar" };
+            A("0", new GameObject("missions") { tag = "MissionComplete" }).SetActive(false);
+
+            diver = new GameObject("diver", typeof(SpriteRenderer), typeof(Animation), typeof(AudioSource), typeof(Player_Diver),
+                typeof(Player_Diver_Moving), typeof(Player_Diver_UI), typeof(Player_Diver_Weapons), typeof(Player_Diver_Trigger),
+                typeof(Player_Diver_CheckEnemies)) { tag = "Player" };
+            diver.transform.position = new Vector3(0, 0, 15);
+            Box(diver, 1);
+            var swim = new AnimationClip { name = "swim", looping = true };
+            swim.SetCurve("", typeof(Player_Diver_Moving), "speed_animation", new AnimationCurve(new Keyframe(0, 1)));
+            diver.animation.clip = swim;
+            var ui = A("UI", diver);
+            var canvas = new GameObject("canvas", typeof(RectTransform), typeof(Canvas));
+
+            var m = C<Player_Diver_Moving>(diver);
+            m.moveJoy = Joy("move", canvas);
+            m.underWaterJoy = Joy("under", canvas);
+            m.rightTools = Tools("right");
+            m.leftTools = Tools("left");
+
+            var u = C<Player_Diver_UI>(diver);
+            u.oxygen_bar = A("oxygen", ui, typeof(Image)).transform;
+            u.health_bar = A("health", ui, typeof(Image)).transform;
+            u.score_text = Digits(A("score", ui), 4).transform;
+
+            var w = C<Player_Diver_Weapons>(diver);
+            w.shootJoy = Joy("shoot", canvas);
+            w.bombJoy = Joy("bomb", canvas);
+            w.luncher = A("luncher", diver).transform;
+            w.middleShootPosition = At(A("mid", diver), 0, 1).transform;
+            w.bulletCounter_text = A("count", ui, typeof(Text)).transform;
+            w.bulletSymbol_ui = Icons("mags", ui, 3, typeof(Image));
+            w.bombCount = Icons("bombs", ui, 5, typeof(SpriteRenderer));
+            w.bomb_font = A("bombText", ui, typeof(Text)).transform;
+            w.bomb_loading = A("loading", ui, typeof(Image)).transform;
+            w.bullet = Host.Prefab(new GameObject("Bullet"));
+            w.bomb = Host.Prefab(new GameObject("Bomb"));
+            var sw = canvas.AddComponent<Game_Diver_JoyStick_Switch>();
+            (sw.underWater, sw.shoot, sw.bomb, sw.ui) = (m.underWaterJoy.transform, w.shootJoy.transform, w.bombJoy.transform, A("labels", canvas).transform);
+
+            var c = C<Player_Diver_CheckEnemies>(diver);
+            c.minDistance = 20;
+            c.aim = A("aim", diver).transform;
+            A("mark", c.aim.gameObject, typeof(SpriteRenderer));
+            var scan = A("scan", diver, typeof(Animation), typeof(Player_GetTargets));
+            scan.animation.clip = Scenes.Clip("scan", .2f, "FinishGettingTargets");
+            Box(scan, 20);
+            scan.SetActive(false);
+            c.radiousToGetTarget = scan.transform;
+            build?.Invoke();
+        });
+        return diver;
+    }
+
+    [Fact]
+    public void J38_JoystickTurnsAndSwimsTheDiverHidesTheToolsAndDivesAndSurfaces()
+    {
+        var d = Night();
+        var m = C<Player_Diver_Moving>(d);
+        var tools = m.rightTools.animation;
+        Host.Frames(2);
+        Pointer.Down(m.moveJoy.gameObject, new Vector2(65, 0));
+        Host.Run(.5f);
+        Assert.Equal(270, d.transform.eulerAngles.z, 1);
+        Assert.InRange(d.transform.position.x, 4, 5);
+        Assert.True(d.animation.IsPlaying("swim"));
+        Assert.Equal("invisible", tools.clip.name);
+
+        Pointer.Up(m.moveJoy.gameObject, Vector2.zero);
+        Host.Run(.3f);
+        var x = d.transform.position.x;
+        Host.Run(.2f);
+        Assert.Equal(x, d.transform.position.x);
+        Assert.False(d.animation.isPlaying);
+        Assert.Equal("visible", tools.clip.name);
+
+        Pointer.Down(m.underWaterJoy.gameObject, Vector2.zero);
+        Host.Step();
+        Assert.Equal(new Vector3(x, 0, 20), d.transform.position);
+        Assert.Equal(.9f, d.transform.localScale.x, 3);
+        Assert.Equal(.5f, C<SpriteRenderer>(d).color.a);
+        Pointer.Up(m.underWaterJoy.gameObject, Vector2.zero);
+        Host.Step();
+        Assert.Equal(15, d.transform.position.z);
+        Assert.Equal(Vector3.one, d.transform.localScale);
+    }
+}
