@@ -155,4 +155,35 @@ public class DiverTests : TestBase
         Assert.Equal(15, d.transform.position.z);
         Assert.Equal(Vector3.one, d.transform.localScale);
     }
+
+    [Fact]
+    public void J39_OxygenDrainsUnderWaterRefillsAboveAndRunsOutIntoALoss_ScoreShows()
+    {
+        var d = Night(build: () =>
+        {
+            C<Player_Diver_UI>(diver).dec_oxygen = .02f;
+            Digits(A("font", A("score", new GameObject("wreck", typeof(Scoring))), typeof(Animation)), 3);
+        });
+        var u = C<Player_Diver_UI>(d);
+        var oxygen = C<Image>(u.oxygen_bar.gameObject);
+        var under = C<Player_Diver_Moving>(d).underWaterJoy.gameObject;
+        Host.Frames(2);
+        Host.Press("t");
+        Host.Step();
+        Assert.Equal("0100", Number(u.score_text));
+
+        Pointer.Down(under, Vector2.zero);
+        Host.Frames(10);
+        Assert.Equal(.8f, oxygen.fillAmount, 3);
+        Pointer.Up(under, Vector2.zero);
+        Host.Frames(10);
+        Assert.Equal(.9f, oxygen.fillAmount, 3);
+        Pointer.Down(under, Vector2.zero);
+        Host.Run(1);
+        Assert.Equal(0, oxygen.fillAmount);
+        Assert.False(Shown("lose"));
+        Host.Run(1);
+        Assert.True(Shown("lose"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Night1_LoseCount"));
+    }
 }
