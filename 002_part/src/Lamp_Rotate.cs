@@ -68,6 +68,6 @@ public class Lamp_Rotate : MonoBehaviour {
         onAlert = b;
     }
 	void TurnOnAlert(){
-		Camera.main.transform.FindChild("onAlert").SendMessage("EnableAlert",0.0f);
+		Camera.main.transform.FindChild("onAlert").SendMessage("EnableAlert",0.0f, SendMessageOptions.RequireReceiver);
 	}
 }

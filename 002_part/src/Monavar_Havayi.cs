@@ -71,7 +71,7 @@ public class Monavar_Havayi : MonoBehaviour {
 			// fires once.
 			if(!underWater){
 				// enable alert
-				Camera.main.transform.FindChild("onAlert").SendMessage("EnableAlert",0f);
+				Camera.main.transform.FindChild("onAlert").SendMessage("EnableAlert",0f, SendMessageOptions.RequireReceiver);
 				
 				collider2D.enabled = false;
 

@@ -247,7 +247,7 @@ public class ObjectToHide : MonoBehaviour {
 			if(!onFinish&&turnOnAlert){
 				transform.tag = "enemy";
 				transform.FindChild("bar_position").renderer.enabled = false;
-				Camera.main.transform.FindChild("onAlert").SendMessage("EnableAlert" , 0f);
+				Camera.main.transform.FindChild("onAlert").SendMessage("EnableAlert" , 0f, SendMessageOptions.RequireReceiver);
 			}
 		}
 		onToolbar = false;
