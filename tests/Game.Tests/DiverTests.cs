@@ -8,6 +8,7 @@ using Xunit;
 public class DiverTests : TestBase
 {
     static GameObject cam, diver;
+    public override void Dispose() { foreach (var e in Host.Errors) Console.WriteLine("ERR " + e); base.Dispose(); } //DEBUG
 
     static GameObject A(string n, GameObject p, params Type[] t) => Scenes.Add(n, p ? p.transform : null, t);
     static GameObject At(GameObject g, float x, float y) { g.transform.position = new Vector3(x, y); return g; }
@@ -21,6 +22,10 @@ public class DiverTests : TestBase
         b.isTrigger = trigger;
         return b;
     }
+    static GameObject[] Named(string n) => ((GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject))).Where(g => g.name == n).ToArray();
+    static GameObject Enemy(float x, float y) =>
+        At(new GameObject("boat", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(HealthBar)) { tag = "enemy" }, x, y);
+    static void Alert() => Child("onAlert").SendMessage("EnableAlert", 0f, SendMessageOptions.RequireReceiver);
     static Sprite S(string n) => new Sprite { name = n };
 
     static EasyJoystick Joy(string n, GameObject canvas)
@@ -96,7 +101,7 @@ public class DiverTests : TestBase
 
             var w = C<Player_Diver_Weapons>(diver);
             w.shootJoy = Joy("shoot", canvas);
-            w.bombJoy = Joy("bomb", canvas);
+            w.bombJoy = Joy("bombJoy", canvas);
             w.luncher = A("luncher", diver).transform;
             w.middleShootPosition = At(A("mid", diver), 0, 1).transform;
             w.bulletCounter_text = A("count", ui, typeof(Text)).transform;
@@ -104,6 +109,7 @@ public class DiverTests : TestBase
             w.bombCount = Icons("bombs", ui, 5, typeof(SpriteRenderer));
             w.bomb_font = A("bombText", ui, typeof(Text)).transform;
             w.bomb_loading = A("loading", ui, typeof(Image)).transform;
+            C<Image>(w.bomb_loading.gameObject).fillAmount = 0;
             w.bullet = Host.Prefab(new GameObject("Bullet"));
             w.bomb = Host.Prefab(new GameObject("Bomb"));
             var sw = canvas.AddComponent<Game_Diver_JoyStick_Switch>();
@@ -111,6 +117,7 @@ public class DiverTests : TestBase
 
             var c = C<Player_Diver_CheckEnemies>(diver);
             c.minDistance = 20;
+            c.enemies = new System.Collections.Generic.List<Transform>();
             c.aim = A("aim", diver).transform;
             A("mark", c.aim.gameObject, typeof(SpriteRenderer));
             var scan = A("scan", diver, typeof(Animation), typeof(Player_GetTargets));
@@ -185,5 +192,51 @@ public class DiverTests : TestBase
         Host.Run(1);
         Assert.True(Shown("lose"));
         Assert.Equal(1, PlayerPrefs.GetInt("Night1_LoseCount"));
+    }
+
+    [Fact]
+    public void J40_OnAlertTheDiverAimsShootsSwapsMagazinesBombsWithReloadAndRefillsFromAnUziBox()
+    {
+        var d = Night(build: () => Enemy(3, 3));
+        var w = C<Player_Diver_Weapons>(d);
+        var sw = Find<Game_Diver_JoyStick_Switch>();
+        Text count = C<Text>(w.bulletCounter_text.gameObject), bombs = C<Text>(w.bomb_font.gameObject);
+        Func<int, bool> mag = i => C<Image>(w.bulletSymbol_ui.Find(i + "/i").gameObject).enabled;
+        Host.Frames(2);
+        Assert.False(sw.shoot.gameObject.activeSelf);
+        Alert();
+        Host.Run(.5f);
+        Assert.True(sw.shoot.gameObject.activeSelf && sw.bomb.gameObject.activeSelf);
+        Assert.False(sw.underWater.gameObject.activeSelf);
+        Assert.Equal(sw.shoot, sw.ui.parent);
+
+        Pointer.Down(w.shootJoy.gameObject, Vector2.zero);
+        Assert.True(Host.RunUntil(() => Named("bullet").Length == 1));
+        Assert.Equal(315, d.transform.eulerAngles.z, 1);
+        Assert.Equal(315, Named("bullet")[0].transform.eulerAngles.z, 1);
+        Assert.Equal("44", count.text);
+        Assert.True(Host.RunUntil(() => !mag(3)));
+        Assert.Equal("45", count.text);
+        Assert.Equal(45, Named("bullet").Length);
+        Assert.True(mag(2));
+
+        Pointer.Up(w.shootJoy.gameObject, Vector2.zero);
+        Pointer.Down(w.bombJoy.gameObject, Vector2.zero);
+        Host.Step();
+        Assert.Equal("4", bombs.text);
+        Assert.False(w.bombCount.Find("5/i").renderer.enabled);
+        Host.Run(.8f);
+        Assert.Single(Named("bomb"));
+        Host.Run(.4f);
+        Assert.Equal("3", bombs.text);
+
+        Pointer.Up(w.bombJoy.gameObject, Vector2.zero);
+        var box = At(new GameObject("uzi_box", typeof(Animation)), 0, 0);
+        Box(box, 1);
+        Host.Step();
+        Assert.True(mag(3));
+        Assert.Equal(5, w.bombIndex);
+        Host.Run(1.6f);
+        Assert.False(box);
     }
 }
