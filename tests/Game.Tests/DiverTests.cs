@@ -26,6 +26,14 @@ public class DiverTests : TestBase
     static GameObject Enemy(float x, float y) =>
         At(new GameObject("boat", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(HealthBar)) { tag = "enemy" }, x, y);
     static void Alert() => Child("onAlert").SendMessage("EnableAlert", 0f, SendMessageOptions.RequireReceiver);
+    /// <summary>An object with a trigger box laid over the diver.</summary>
+    static GameObject Touch(string n, params Type[] t)
+    {
+        var g = new GameObject(n, t);
+        g.transform.position = diver.transform.position;
+        Box(g, 1);
+        return g;
+    }
     static Sprite S(string n) => new Sprite { name = n };
 
     static EasyJoystick Joy(string n, GameObject canvas)
@@ -238,5 +246,49 @@ public class DiverTests : TestBase
         Assert.Equal(5, w.bombIndex);
         Host.Run(1.6f);
         Assert.False(box);
+    }
+
+    [Fact]
+    public void J41_BulletsHurtBottlesHealShipsKnockBackWithBlinkingAndMinesKill()
+    {
+        var d = Night(build: () => C<Player_Diver_UI>(diver).health = 100);
+        var hp = C<Image>(C<Player_Diver_UI>(d).health_bar.gameObject);
+        var joy = C<Player_Diver_Moving>(d).moveJoy.gameObject;
+        Host.Frames(2);
+        Touch("enemy_bullet_20");
+        Host.Step();
+        Assert.Equal(.8f, hp.fillAmount, 3);
+        Assert.True(Child("player_OnStrike_Alert").animation.isPlaying);
+
+        var bottle = Touch("bottle_10", typeof(Animation), typeof(AudioSource));
+        bottle.audio.clip = new AudioClip();
+        A("0", bottle);
+        A("1", bottle);
+        Host.Step();
+        Assert.Equal(.9f, hp.fillAmount, 3);
+        Assert.False(bottle.collider2D);
+        Assert.Equal(1, bottle.transform.childCount);
+        Host.Run(1.3f);
+        Assert.False(bottle);
+
+        Touch("Ship");
+        Host.Step();
+        Assert.Equal(.6f, hp.fillAmount, 3);
+        Assert.Equal(180, d.transform.eulerAngles.z, 1);
+        Assert.Equal(20, d.transform.position.z);
+        Pointer.Down(joy, new Vector2(65, 0));
+        Host.Run(.9f);
+        Assert.Equal(180, d.transform.eulerAngles.z, 1);
+        Host.Run(.3f);
+        Assert.Equal(270, d.transform.eulerAngles.z, 1);
+        Assert.Equal(-1, d.transform.position.y, 1);
+        Assert.Equal(15, d.transform.position.z);
+
+        Pointer.Up(joy, Vector2.zero);
+        var mine = Touch("Min", typeof(SpriteRenderer), typeof(OnDay_OnBroken));
+        C<OnDay_OnBroken>(mine).onBroken_Night = S("broken");
+        Host.Step();
+        Assert.Equal("broken", C<SpriteRenderer>(mine).sprite.name);
+        Assert.True(Host.RunUntil(() => Shown("lose"), 60));
     }
 }
