@@ -291,4 +291,45 @@ public class DiverTests : TestBase
         Assert.Equal("broken", C<SpriteRenderer>(mine).sprite.name);
         Assert.True(Host.RunUntil(() => Shown("lose"), 60));
     }
+
+    [Fact]
+    public void J42_AirAlertAndLampRaiseTheAlertWhichEndsOnceNoEnemyIsLeft()
+    {
+        GameObject enemy = null, plane = null, lamp = null;
+        var d = Night(build: () =>
+        {
+            enemy = Enemy(3, 3);
+            plane = At(new GameObject("plane", typeof(Monavar_Havayi)), 0, 2);
+            Box(plane, 4).enabled = false;
+            A("shadow", plane).SetActive(false);
+            lamp = A("lamp", At(new GameObject("lamps"), 10, 0), typeof(Lamp_Rotate));
+            Box(lamp, 3);
+        });
+        var under = C<Player_Diver_Moving>(d).underWaterJoy.gameObject;
+        Func<bool> on = () => Child("onAlert").renderer.enabled;
+        Func<float> angle = () => lamp.transform.localEulerAngles.z;
+        Host.Frames(2);
+        Assert.True(plane.transform.GetChild(0).gameObject.activeSelf);
+        Host.Run(3.9f);
+        Assert.False(on());
+        Assert.InRange(angle(), 35, 40);
+        Assert.True(Host.RunUntil(on, 10));
+        var a = angle();
+        Host.Run(2);
+        Assert.True(on());
+        Assert.Equal(a, angle());
+        Assert.Equal(enemy.transform, C<Player_Diver_CheckEnemies>(d).target);
+
+        UnityEngine.Object.Destroy(enemy);
+        Assert.True(Host.RunUntil(() => !on(), 100));
+        Host.Run(.5f);
+        Assert.True(angle() > a + 4);
+
+        Pointer.Down(under, Vector2.zero);
+        lamp.transform.parent.position = d.transform.position;
+        Host.Run(.5f);
+        Assert.False(on());
+        Pointer.Up(under, Vector2.zero);
+        Assert.True(Host.RunUntil(on, 10));
+    }
 }
