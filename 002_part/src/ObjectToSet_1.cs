@@ -272,4 +272,5 @@ public class ObjectToSet_1 : MonoBehaviour {
 		renderer.enabled = false;
 	}
 	
+	void OnToolbar(bool b) {}
 }

@@ -34,6 +34,45 @@ public class DiverTests : TestBase
         Box(g, 1);
         return g;
     }
+    /// <summary>A tool target (ObjectToHide, ObjectToSet, ObjectToSet_1) taking the tool named "bomb".</summary>
+    static T Spot<T>(string n, GameObject p, float x, float y) where T : Component
+    {
+        var g = At(A(n, p, typeof(SpriteRenderer), typeof(AudioSource), typeof(T)), x, y);
+        Box(g, 1, false);
+        dynamic t = C<T>(g);
+        t.itemName = "bomb";
+        t.dec = .25f;
+        return C<T>(g);
+    }
+    static GameObject Tool()
+    {
+        var tool = A("bomb", At(new GameObject("tools", typeof(SpriteRenderer)), -4, -3), typeof(SpriteRenderer), typeof(Game_SelectedTool), typeof(Dragable));
+        var g = C<Game_SelectedTool>(tool);
+        g.hale = A("hale", tool, typeof(SpriteRenderer)).transform;
+        (g.level1_sprite, g.level1_sprite_green) = (S("l1"), S("l1g"));
+        C<Dragable>(tool).returnObject = true;
+        Box(tool, 1);
+        return tool;
+    }
+    static void Press(GameObject tool, Component target)
+    {
+        Host.MouseDown(Host.ScreenPoint(tool.transform.position));
+        Host.Step();
+        Host.MoveMouse(Host.ScreenPoint(target.transform.position));
+    }
+    static void Release()
+    {
+        Host.MouseUp(Input.mousePosition);
+        Host.Step();
+    }
+    /// <summary>Drags the tool onto the target and holds it there until the target is done.</summary>
+    static bool Use(GameObject tool, Component target)
+    {
+        Press(tool, target);
+        var done = Host.RunUntil(() => !target.collider2D.enabled, 50);
+        Release();
+        return done;
+    }
     static Sprite S(string n) => new Sprite { name = n };
 
     static EasyJoystick Joy(string n, GameObject canvas)
@@ -331,5 +370,73 @@ public class DiverTests : TestBase
         Assert.False(on());
         Pointer.Up(under, Vector2.zero);
         Assert.True(Host.RunUntil(on, 10));
+    }
+
+    [Fact]
+    public void J43_ADraggedToolFillsTheBarOnItsTargetThenBreaksPlacesStartsADynamiteAndOpensTheWin()
+    {
+        GameObject tool = null, dyn = null;
+        ObjectToHide box = null;
+        ObjectToSet_1 a = null, b = null;
+        ObjectToSet flag = null;
+        Text timer = null;
+        Night(build: () =>
+        {
+            tool = Tool();
+            box = Spot<ObjectToHide>("box", null, 2, -1);
+            (box.inMission, box.night_onBroken) = (true, S("wreck"));
+            At(A("bar_position", box.gameObject), 2, 0);
+            var strips = new GameObject("strips", typeof(Manage_Strip));
+            a = Spot<ObjectToSet_1>("strip_a", strips, 2, 2);
+            b = Spot<ObjectToSet_1>("strip_b", strips, -2, 2);
+            dyn = A("dynamite", a.gameObject, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(AudioSource), typeof(Dynamite));
+            a.night_object = dyn.transform;
+            C<Dynamite>(dyn).text_timer = A("text", dyn, typeof(Text)).transform;
+            flag = Spot<ObjectToSet>("flag", null, -2, -1);
+            flag.endLevel = true;
+            var t = new GameObject("timer", typeof(Text), typeof(AudioSource), typeof(Dynamite_Timer)) { tag = "Dynamite_Timer" };
+            timer = C<Text>(t);
+            C<Dynamite_Timer>(t).inActiveSymbol = A("off", t, typeof(SpriteRenderer)).transform;
+            C<Dynamite_Timer>(t).dynamiteSymbol = A("symbol", t, typeof(Animation)).transform;
+            var times = new GameObject("times", typeof(Dynamite_Times)) { tag = "DynamiteTimes" };
+            C<Dynamite_Times>(times).times = new[] { 60 };
+            A("Text", A("aim1", times, typeof(Dynamite_MetrLine_Timer)), typeof(Text));
+        });
+        var bar = Find<ObjectToHide_ToolBar>();
+        Host.Run(.5f);
+        Assert.Equal("l1", C<SpriteRenderer>(tool.transform.parent.gameObject).sprite.name);
+        Assert.False(tool.renderer.enabled);
+
+        Press(tool, box);
+        Assert.Equal("bomb", tool.name);
+        Assert.True(tool.renderer.enabled && C<Game_SelectedTool>(tool).hale.renderer.enabled);
+        Assert.Equal(.95f, tool.transform.parent.localScale.x, 3);
+        Host.Frames(3);
+        Assert.Equal(new Vector2(2, -1), (Vector2)tool.transform.position);
+        Assert.Equal(new Vector3(2, 0, -25), bar.transform.position);
+        Assert.InRange(C<Image>(bar.gameObject).fillAmount, .2f, .8f);
+        Assert.True(Host.RunUntil(() => !box.collider2D.enabled, 10));
+        Assert.Equal("wreck", C<SpriteRenderer>(box.gameObject).sprite.name);
+        Assert.Equal(1, C<Image>(bar.gameObject).fillAmount);
+        Assert.Equal(1, PlayerPrefs.GetInt("Night1_box"));
+        Assert.True(GameObject.FindWithTag("MissionComplete").transform.GetChild(0).gameObject.activeSelf);
+        Release();
+        Assert.Equal(new Vector2(-4, -3), (Vector2)tool.transform.position);
+        Host.Run(1);
+        Assert.Equal(0, C<Image>(bar.gameObject).fillAmount);
+
+        Assert.True(Use(tool, a));
+        Host.Step();
+        Assert.False(b);
+        Assert.Null(dyn.transform.parent);
+        Assert.True(dyn.renderer.enabled);
+        Assert.Equal("3", C<Text>(dyn.transform.GetChild(0).gameObject).text);
+        Assert.Equal("--:--", timer.text);
+        Assert.Equal("true", PlayerPrefs.GetString("Itemstrip_a2"));
+
+        Assert.True(Use(tool, flag));
+        Assert.False(Shown("win"));
+        Host.Run(2.5f);
+        Assert.True(Shown("win"));
     }
 }
