@@ -8,7 +8,6 @@ using Xunit;
 public class DiverTests : TestBase
 {
     static GameObject cam, diver;
-    public override void Dispose() { foreach (var e in Host.Errors) Console.WriteLine("ERR " + e); base.Dispose(); } //DEBUG
 
     static GameObject A(string n, GameObject p, params Type[] t) => Scenes.Add(n, p ? p.transform : null, t);
     static GameObject At(GameObject g, float x, float y) { g.transform.position = new Vector3(x, y); return g; }
@@ -44,6 +43,7 @@ public class DiverTests : TestBase
         t.dec = .25f;
         return C<T>(g);
     }
+    static Transform Day(Component s) => A("day", s.gameObject, typeof(SpriteRenderer), typeof(BoxCollider2D)).transform;
     static GameObject Tool()
     {
         var tool = A("bomb", At(new GameObject("tools", typeof(SpriteRenderer)), -4, -3), typeof(SpriteRenderer), typeof(Game_SelectedTool), typeof(Dragable));
@@ -438,5 +438,52 @@ public class DiverTests : TestBase
         Assert.False(Shown("win"));
         Host.Run(2.5f);
         Assert.True(Shown("win"));
+    }
+
+    [Fact]
+    public void J44_WhatANightRunBrokeOrPlacedShowsBrokenOrPlacedInTheDay()
+    {
+        GameObject tool = null, mine = null, post = null, lun = null;
+        ObjectToHide box = null;
+        ObjectToSet_1 raft = null, buoy = null;
+        ObjectToSet flag = null;
+        void World()
+        {
+            box = Spot<ObjectToHide>("box", null, 2, -1);
+            (box.night_onBroken, box.day_onBroken) = (S("wreck"), S("dayWreck"));
+            raft = Spot<ObjectToSet_1>("raft", null, 2, 2);
+            buoy = Spot<ObjectToSet_1>("buoy", null, -2, 2);
+            flag = Spot<ObjectToSet>("flag", null, -2, -1);
+            (raft.day_object, buoy.day_object, flag.day_object) = (Day(raft), Day(buoy), Day(flag));
+            mine = At(new GameObject("Min", typeof(SpriteRenderer), typeof(OnDay_OnBroken)), 0, -3);
+            Box(mine, 1);
+            (C<OnDay_OnBroken>(mine).onBroken_Night, C<OnDay_OnBroken>(mine).onBroken_Day) = (S("broken"), S("dayBroken"));
+            post = new GameObject("post", typeof(DestroyOnNight));
+            lun = new GameObject("luncher", typeof(SpriteRenderer), typeof(Luncher_Sprites));
+            C<Luncher_Sprites>(lun).sprites = new[] { S("s1"), S("s2"), S("s3") };
+        }
+        var d = Night(build: () => { tool = Tool(); World(); });
+        Host.Run(.5f);
+        Assert.False(post);
+        Assert.Equal("s1", C<SpriteRenderer>(lun).sprite.name);
+        Assert.True(Use(tool, box) && Use(tool, raft) && Use(tool, flag));
+        d.transform.position = mine.transform.position;
+        Host.Step();
+        Assert.Equal("broken", C<SpriteRenderer>(mine).sprite.name);
+
+        Load("Day1", () =>
+        {
+            Scenes.Camera("Day1_Camera");
+            new GameObject("ship") { tag = "Player" };
+            World();
+        });
+        Host.Run(.5f);
+        Assert.Equal("dayWreck", C<SpriteRenderer>(box.gameObject).sprite.name);
+        Assert.Equal("dayBroken", C<SpriteRenderer>(mine).sprite.name);
+        Assert.False(raft || buoy || flag);
+        Assert.True(raft.day_object.renderer.enabled && flag.day_object.renderer.enabled);
+        Assert.False(buoy.day_object);
+        Assert.True(post);
+        Assert.Equal("s1", C<SpriteRenderer>(lun).sprite.name);
     }
 }
