@@ -188,7 +188,7 @@ public class DiverTests : TestBase
         Push(m.moveJoy, true, 65);
         Run(.5f);
         Assert.Equal(270, Z(d), 1);
-        Assert.InRange(d.transform.position.x, 4, 5);
+        Assert.Equal(5, d.transform.position.x, 1);
         Assert.True(d.animation.IsPlaying("swim"));
         Assert.Equal("invisible", tools.clip.name);
 
