@@ -18,7 +18,7 @@ public class Dynamite_Times : MonoBehaviour {
 			GameObject.FindWithTag("Dynamite_Timer").SendMessage("ChangeTime" , times[dynamiteIndex - 1] );
 			transform.FindChild("aim" + dynamiteIndex).SendMessage("StartTimer" , times[dynamiteIndex - 1]);
 		} else {
-			GameObject.FindWithTag("Dynamite_Timer").SendMessage("ChangeTime" , 0);
+			GameObject.FindWithTag("Dynamite_Timer").SendMessage("ChangeTime" , 0, SendMessageOptions.RequireReceiver);
 		}
 		PlayerPrefs.SetInt(Application.loadedLevelName+"_dynamiteIndex",dynamiteIndex);
 	}

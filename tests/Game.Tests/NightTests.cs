@@ -93,6 +93,10 @@ public class NightTests : TestBase
         Host.Run(1);
         Assert.Equal(1, Get<Diver>(player).lost);
         Assert.Equal("false", PlayerPrefs.GetString("Night1_dynamiteTimer"));
+
+        // Past the last dynamite the main timer gets 0.
+        Find<Dynamite_Times>().SendMessage("NextDynamite");
+        Assert.Equal("00:00", Txt(timer));
     }
 
     [Fact]
