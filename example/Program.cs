@@ -12,12 +12,12 @@ Host.Load("Intro");
 string level = null, loadingText = null;
 void Report()
 {
-    if (Application.loadedLevelName != level) Console.WriteLine("level: " + (level = Application.loadedLevelName));
     foreach (Transition t in UnityEngine.Object.FindObjectsOfType(typeof(Transition)))
     {
         string text = t.loading_text.GetComponent<Text>().text;
         if (text != loadingText && text.Length > 0) Console.WriteLine("loading: " + (loadingText = text));
     }
+    if (Application.loadedLevelName != level) Console.WriteLine("level: " + (level = Application.loadedLevelName));
 }
 
 Report();
