@@ -217,6 +217,13 @@ public class ShipTests : TestBase
         Tap(bu);
         var fire = All<Bullet1>().Single(b => b.name == "player_bullet_10_12");
         Assert.True(fire.transform.GetChild(0).gameObject.activeSelf);
+        var btn = new GameObject("bullet_button", typeof(BoxCollider2D), typeof(Bullet_Button_OnClick));
+        btn.transform.position = cam.transform.position + new Vector3(3, -3, 5);
+        Host.Run(0.3f);
+        int left = int.Parse(Get<Text>(w.bulletCount_ui).text);
+        Host.MouseDown(Host.ScreenPoint(btn.transform.position)); Host.Frames(2);
+        Host.MouseUp(Host.ScreenPoint(btn.transform.position)); Host.Step();
+        Assert.Equal(left - 1, int.Parse(Get<Text>(w.bulletCount_ui).text));
 
         Down(bo); Host.Run(0.5f);
         Assert.Equal("5", Get<Text>(w.bomb_bar_font).text);
