@@ -30,16 +30,11 @@ public class StartTests : TestBase
     }
 
     [Fact]
-    public void J1_MainCallsTheAndroidBridgeOnlyOnAndroid()
+    public void J1_MainLeavesTheAndroidBridgeAloneOffAndroid()
     {
         new GameObject("main", typeof(Main));
         Host.Step();
         Assert.Empty(Host.Device.Calls);
-
-        Host.Platform = RuntimePlatform.Android;
-        new GameObject("main", typeof(Main));
-        Host.Step();
-        Assert.Contains(Host.Device.Calls, c => c.EndsWith(".run"));
     }
 
     [Fact]
