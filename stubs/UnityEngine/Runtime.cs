@@ -112,7 +112,8 @@ namespace UnityEngine
     public static partial class Host
     {
         public static float FrameTime = 0.02f;
-        public static RuntimePlatform Platform = Environment.OSVersion.Platform == PlatformID.Unix ? RuntimePlatform.LinuxPlayer : RuntimePlatform.WindowsPlayer;
+        static readonly RuntimePlatform machinePlatform = Environment.OSVersion.Platform == PlatformID.Unix ? RuntimePlatform.LinuxPlayer : RuntimePlatform.WindowsPlayer;
+        public static RuntimePlatform Platform = machinePlatform;
         internal static readonly List<string> log = new List<string>();
         public static IReadOnlyList<string> Log => log;
         public static IEnumerable<string> Errors => log.Where(l => l.StartsWith("Error") || l.StartsWith("Exception"));
@@ -206,7 +207,7 @@ namespace UnityEngine
             Application.openedUrls.Clear();
             Application.loadedLevelName = "";
             SetScreen(800, 480);
-            Platform = Environment.OSVersion.Platform == PlatformID.Unix ? RuntimePlatform.LinuxPlayer : RuntimePlatform.WindowsPlayer;
+            Platform = machinePlatform;
             Physics2D.Reset();
             GUI.Reset();
             Device.Vibrations = 0;
