@@ -10,7 +10,7 @@ public class Bullet_Button_OnClick : MonoBehaviour {
 	/// <summary>
 	/// Dispatch is by this object's name: bullet buttons fire on release, bomb buttons on press.
 	/// </summary>
-	void OnClick() {
+	void OnClickUp() {
 		if (transform.name.Contains ("bullet")) {
 			player.SendMessage ("ShootBullet");
 		}

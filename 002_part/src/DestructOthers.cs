@@ -44,8 +44,8 @@ public class DestructOthers : MonoBehaviour
 	}
     void FinishGettingTargets()
     {
-        string vibrationValue = PlayerPrefs.GetString("Vibration", "true");
-        if (vibrationValue == "true")
+        string vibrationValue = PlayerPrefs.GetString("Vibration", "on");
+        if (vibrationValue == "on")
         {
             Handheld.Vibrate();
         }
@@ -105,10 +105,12 @@ public class DestructOthers : MonoBehaviour
         if ((parentName.Contains("dynamite") && impactByDynamite) || !impactByDynamite)
         {
             float d = Mathf.Abs(Vector2.Distance(transform.position, target.position));
-            // A target past half the radius gives a negative value, which OnStrike receives as it
-            // stands, in whole units as OnStrike takes them.
-            d = (getTargetRadious / 2) - d;
-            target.SendMessage("OnStrike", (int)(d * zarib));
+            // A target is struck only inside half the radius, in whole units as OnStrike takes them.
+            if (d < getTargetRadious / 2)
+            {
+                d = (getTargetRadious / 2) - d;
+                target.SendMessage("OnStrike", (int)(d * zarib));
+            }
         }
     }
 }

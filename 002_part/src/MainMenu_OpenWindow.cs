@@ -12,7 +12,7 @@ public class MainMenu_OpenWindow : MonoBehaviour {
 	public Transform otherButton;
 	
 	/// <summary>
-	/// Its alpha is 1, so this color is plain white.
+	/// White at half alpha: the dimmed look of the other button.
 	/// </summary>
 	Color alpha;
 
@@ -20,7 +20,7 @@ public class MainMenu_OpenWindow : MonoBehaviour {
 	void Start () {
 
 		alpha = Color.white;
-		alpha.a = 1.0f;		
+		alpha.a = 0.5f;		
 		
 	}
 	

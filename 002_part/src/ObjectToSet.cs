@@ -27,8 +27,6 @@ public class ObjectToSet : MonoBehaviour {
 
 	void Awake () {
 		if(Application.loadedLevelName.Contains("Day")){
-			// Visiting a day scene marks the item as placed.
-			PlayerPrefs.SetString("Item"+transform.name+transform.position.y , "true");	
 			if(destroyOnDay){
 				Destroy(gameObject);
 			}

@@ -290,7 +290,7 @@ public class Player_Diver_Weapons : MonoBehaviour
 
         bombIndex = orginalbombCount;
     
-        
+        CalcBombs();
         PrintBullets();
         
         

@@ -43,7 +43,7 @@ public class Player_Ship_Moving : MonoBehaviour
                 print(dir);
                 // Downward input is flattened to horizontal and its magnitude set to -1, so the
                 // ship cannot steer downward.
-                if (dir > -90 && dir < 0)
+                if (dir >= -90 && dir < 0)
                 {
                     dir = 0;
                     magnitude = -1;

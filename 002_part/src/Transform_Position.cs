@@ -119,6 +119,7 @@ public class Transform_Position : MonoBehaviour {
                 {
                     minus = false;
                     plus = true;
+                    htimes--;
                     if (damp)
                     {
                         Invoke("Enable", damptime);
@@ -137,6 +138,7 @@ public class Transform_Position : MonoBehaviour {
                 {
                     minus = true;
                     plus = false;
+                    htimes--;
 
                     if (damp)
                     {

@@ -282,6 +282,7 @@ public class DiverTests : TestBase
         Step();
         Assert.True(mag(3));
         Assert.Equal(5, w.bombIndex);
+        Assert.Equal("5", bombs.text);
         Run(1.6f);
         Assert.False(box);
     }
@@ -440,7 +441,7 @@ public class DiverTests : TestBase
         GameObject tool = null, mine = null, post = null, lun = null;
         ObjectToHide box = null;
         ObjectToSet_1 raft = null, buoy = null;
-        ObjectToSet flag = null;
+        ObjectToSet flag = null, pole = null;
         void World()
         {
             box = Spot<ObjectToHide>("box", null, 2, -1);
@@ -448,7 +449,8 @@ public class DiverTests : TestBase
             raft = Spot<ObjectToSet_1>("raft", null, 2, 2);
             buoy = Spot<ObjectToSet_1>("buoy", null, -2, 2);
             flag = Spot<ObjectToSet>("flag", null, -2, -1);
-            (raft.day_object, buoy.day_object, flag.day_object) = (Day(raft), Day(buoy), Day(flag));
+            pole = Spot<ObjectToSet>("pole", null, -4, -1); // left unplaced
+            (raft.day_object, buoy.day_object, flag.day_object, pole.day_object) = (Day(raft), Day(buoy), Day(flag), Day(pole));
             mine = At(new GameObject("Min", typeof(SpriteRenderer), typeof(OnDay_OnBroken)), 0, -3);
             Box(mine, 1);
             var o = C<OnDay_OnBroken>(mine);
@@ -475,9 +477,9 @@ public class DiverTests : TestBase
         Run(.5f);
         Assert.Equal("dayWreck", Spr(box));
         Assert.Equal("dayBroken", Spr(mine));
-        Assert.False(raft || buoy || flag);
+        Assert.False(raft || buoy || flag || pole);
         Assert.True(raft.day_object.renderer.enabled && flag.day_object.renderer.enabled);
-        Assert.False(buoy.day_object);
+        Assert.False(buoy.day_object || pole.day_object);
         Assert.True(post);
     }
 }

@@ -261,7 +261,7 @@ public class NightTests : TestBase
             mover = Add("fish", null, typeof(Transform_Position));
             mover.transform.localPosition = new Vector3(3, 0);
             var m = Get<Transform_Position>(mover);
-            (m.plus_transformposition, m.mini, m.maxi) = (true, -2, 2);
+            (m.plus_transformposition, m.mini, m.maxi, m.Loop) = (true, -2, 2, false);
             anim = Add("lamp", null, typeof(SpriteRenderer), typeof(SpriteAnimator));
             var sa = Get<SpriteAnimator>(anim);
             (sa.sp, sa.timeToPlay, sa.delayBetweenSprites, sa.delayToRepeat) = (new[] { Sp("a"), Sp("b"), Sp("c") }, 2, 0.1f, 0.5f);
@@ -300,6 +300,12 @@ public class NightTests : TestBase
             return Time.time > 5;
         });
         Assert.Equal((1f, 5f), (lo, hi));
+        var stopped = mover.transform.localPosition.x; // after its two half-passes
+        Host.Run(0.5f);
+        Assert.Equal(stopped, mover.transform.localPosition.x);
+        mover.SendMessage("EnableDelay", 0.1f);
+        Host.Run(0.2f);
+        Assert.True(mover.transform.localPosition.x > stopped);
         Assert.Equal("-abcabc", sprites);
         Assert.Equal("+2.+4.", sounds);
     }

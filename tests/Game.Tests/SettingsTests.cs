@@ -228,6 +228,7 @@ public class SettingsTests : TestBase
         Tap(a);
         Assert.True(a.target.gameObject.activeSelf);
         Assert.False(b.target.gameObject.activeSelf);
+        Assert.Equal(0.5f, b.GetComponent<SpriteRenderer>().color.a); // the other button dimmed
         Tap(b);
         Assert.False(a.target.gameObject.activeSelf);
         Assert.True(b.target.gameObject.activeSelf);

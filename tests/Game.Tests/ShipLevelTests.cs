@@ -47,7 +47,8 @@ public class ShipLevelTests : TestBase
     [Fact]
     public void J32_ADynamiteBlastStrikesTargetsAndThePlayerByDistanceAndVibrates()
     {
-        HealthBar rock = null, mine = null, far = null;
+        HealthBar rock = null, mine = null, far = null, edge = null;
+        PlayerPrefs.SetString("Vibration", "on"); // as the settings square writes it
         Load("Day1", () =>
         {
             var cam = Scenes.Camera("Day1_Camera");
@@ -68,6 +69,7 @@ public class ShipLevelTests : TestBase
             rock = Target(2, 0, 100, true);
             mine = Target(1, -1, 10, false);
             far = Target(8, 0, 100, false);
+            edge = Target(3.5f, 2, 100, false); // in the trigger, past half the radius
         });
         Host.Frames(3);
         Find<Dynamite>().SendMessage("StartTimer"); // as the tool that placed it does
@@ -75,6 +77,7 @@ public class ShipLevelTests : TestBase
         Assert.Equal(40, rock.health); // 1 unit away: (2.5 - 1) * 40 = 60
         Assert.Equal(-50, mine.health);
         Assert.Equal(100, far.health);
+        Assert.Equal(100, edge.health);
         Assert.Equal(40, ship.GetComponent<Player_Ship_UI>().health);
         Assert.Equal(1, Host.Device.Vibrations);
     }

@@ -172,6 +172,9 @@ public class ShipTests : TestBase
         Assert.Equal(90, t.eulerAngles.z, 2);
         Assert.Equal(40, model.eulerAngles.z, 2);
         Assert.Equal(-3, Moved().x, 0);
+        Pointer.Drag(mv.gameObject, At(mv, 0, -50));
+        Host.Step();
+        Assert.Equal(270, t.eulerAngles.z, 2); // straight down is flattened too
 
         Up(mv);
         p.SendMessage("EndLevel", true);
@@ -221,7 +224,7 @@ public class ShipTests : TestBase
         btn.transform.position = cam.transform.position + new Vector3(3, -3, 5);
         Host.Run(0.3f);
         int left = int.Parse(Get<Text>(w.bulletCount_ui).text);
-        Host.MouseDown(Host.ScreenPoint(btn.transform.position)); Host.Frames(2);
+        Host.MouseDown(Host.ScreenPoint(btn.transform.position)); Host.Frames(10);
         Host.MouseUp(Host.ScreenPoint(btn.transform.position)); Host.Step();
         Assert.Equal(left - 1, int.Parse(Get<Text>(w.bulletCount_ui).text));
 
