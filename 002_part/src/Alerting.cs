@@ -32,10 +32,8 @@ public class Alerting : MonoBehaviour
 			Invoke ("PlayAudio", 0.5f);
 
 		
-		// Each object broadcasts to itself and its children, so nested receivers may get OnAlert
-		// more than once.
 		foreach ( GameObject go in GameObject.FindObjectsOfType(typeof(GameObject)) )
-			go.BroadcastMessage("OnAlert", true, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnAlert", true, SendMessageOptions.DontRequireReceiver);
 	}
 		
 	void DisableAlert ()
@@ -50,6 +48,7 @@ public class Alerting : MonoBehaviour
 		
 		onAlert = false;
 		renderer.enabled = false;
+		CancelInvoke("PlayAudio");
 		
 		animation.Stop();
 		animation.Rewind();
@@ -57,7 +56,7 @@ public class Alerting : MonoBehaviour
 
 		
 		foreach ( GameObject go in GameObject.FindObjectsOfType(typeof(GameObject)) )
-			go.BroadcastMessage("OnAlert", false, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnAlert", false, SendMessageOptions.DontRequireReceiver);
 	}
 
 	void PlayAudio ()

@@ -65,7 +65,7 @@ public class BackButton : MonoBehaviour
 						Camera.main.gameObject.transform.FindChild("pause").FindChild("pause").gameObject.SetActive(true);
 						
 						foreach ( GameObject go in GameObject.FindObjectsOfType(typeof(GameObject)) )
-							go.BroadcastMessage("OnPause", SendMessageOptions.DontRequireReceiver);
+							go.SendMessage("OnPause", SendMessageOptions.DontRequireReceiver);
 					}
 					else if(backButton.Length > 0)
 					{
@@ -133,7 +133,7 @@ public class BackButton : MonoBehaviour
 		if(target[target.Count - 1].name == "pause")
 		{
 			foreach ( GameObject go in GameObject.FindObjectsOfType(typeof(GameObject)) )
-				go.BroadcastMessage("OnResume", SendMessageOptions.DontRequireReceiver);
+				go.SendMessage("OnResume", SendMessageOptions.DontRequireReceiver);
 		}
 				
 		target[target.Count - 1].SendMessage("OnBackButton1", SendMessageOptions.DontRequireReceiver);

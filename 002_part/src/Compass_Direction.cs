@@ -14,7 +14,7 @@ public class Compass_Direction : MonoBehaviour {
 
 	void Update () {
 		// Eases toward the player's rotation at a rate scaled by frame time.
-		transform.eulerAngles = Vector3.Lerp (transform.eulerAngles, player.eulerAngles, Time.deltaTime);
+		transform.rotation = Quaternion.Slerp (transform.rotation, player.rotation, Time.deltaTime);
 		
 			// The difference is cut to whole degrees and wrapped into 0..359; for example 30 - 300
 			// = -270 becomes 90, read as E.

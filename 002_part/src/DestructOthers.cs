@@ -73,7 +73,7 @@ public class DestructOthers : MonoBehaviour
             d = (getTargetRadious / 2) - d;
             if (impactOnPlayer)
             {
-                player.SendMessage("ChangeHealthValue", "bullet_"+(d * zarib).ToString());
+                player.SendMessage("ChangeHealthValue", "bullet_"+(d * zarib).ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
         }
     }

@@ -8,6 +8,7 @@ public class DownloadImage : MonoBehaviour {
 		yield return www;
 		print (www.text);
 		string[] ss=www.text.Split('#');
+		if(ss.Length < 2 || ss[0].Length < 4) yield break;
 		string link=ss[0].Remove(0,4);
 		link="http://"+link;
 		

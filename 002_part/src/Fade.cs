@@ -41,6 +41,7 @@ public class Fade : MonoBehaviour {
 		OUT();
 	}
 	void Lose () {
+		renderer.enabled=true;
 		halpha=new Color(1,1,1,0);
 		// Fades a white overlay up to 0.8, then hands over to IN to fade it back out.
 		InvokeRepeating("LOSE",0,.01f);
@@ -87,7 +88,7 @@ public class Fade : MonoBehaviour {
 		if(alpha>.8f){
 			alpha=.8f;
 			CancelInvoke("LOSE");
-			InvokeRepeating("IN",0,.01f);
+			Invoke("IN",0);
 		}
 		halpha.a=alpha;
 		sr.color=halpha;

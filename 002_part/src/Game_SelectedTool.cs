@@ -63,7 +63,7 @@ public class Game_SelectedTool : MonoBehaviour
     void OnClickUp()
     {
         renderer.enabled = false;
-        transform.name = transform.name + "1";
+        transform.name = name + "1";
         transform.parent.localScale = Vector3.one;
         hale.renderer.enabled = false;
 

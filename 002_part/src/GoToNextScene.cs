@@ -36,7 +36,7 @@ public class GoToNextScene : MonoBehaviour {
 	void OnClickUp(){
 		// Every object gets OnEndLevel before leaving so it can stop its work.
 		foreach(GameObject g in FindObjectsOfType(typeof(GameObject))){
-			g.BroadcastMessage("OnEndLevel" , SendMessageOptions.DontRequireReceiver);
+			g.SendMessage("OnEndLevel" , SendMessageOptions.DontRequireReceiver);
 			}
 		onClickUp = true ; 
 		if(popUp){
@@ -83,8 +83,7 @@ public class GoToNextScene : MonoBehaviour {
 				if(forward_onEndPopUp){
 					forwardButton.animation.Play("MainMenu_BackButtun_Down");
 				}
-				// Here SendMessage reaches only each object's own components, while OnClickUp
-				// broadcasts to children too.
+				// Here, as in OnClickUp, SendMessage reaches only each object's own components.
 				foreach(GameObject g in FindObjectsOfType(typeof(GameObject))){
 			g.SendMessage("OnEndLevel" , SendMessageOptions.DontRequireReceiver);
 			}

@@ -75,10 +75,10 @@ public class MouseButtons : MonoBehaviour {
 		
 		if(btnName.Contains("pause")) {
 			Camera.main.transform.FindChild("pause").FindChild("pause").gameObject.SetActive(true);
-			// Every GameObject in the scene gets OnPause broadcast to it and to its children.
+			// Every GameObject in the scene gets OnPause once.
 			GameObject[] obj = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 			foreach(GameObject o in obj) {
-				o.BroadcastMessage("OnPause", SendMessageOptions.DontRequireReceiver);
+				o.SendMessage("OnPause", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		
@@ -86,7 +86,7 @@ public class MouseButtons : MonoBehaviour {
 			transform.FindChild("pause").BroadcastMessage("ClosePopUp");
 			GameObject[] obj = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 			foreach(GameObject o in obj) {
-				o.BroadcastMessage("OnResume", SendMessageOptions.DontRequireReceiver);
+				o.SendMessage("OnResume", SendMessageOptions.DontRequireReceiver);
 			}			
 		}	
 		

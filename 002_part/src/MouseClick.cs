@@ -49,7 +49,7 @@ public class MouseClick : MonoBehaviour {
 				PlayerPrefs.SetString(Application.loadedLevelName + "_GameOver", "true");
 				GameObject[] obj1 = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 				foreach(GameObject o in obj1) {
-					o.BroadcastMessage("OnResetPoint", SendMessageOptions.DontRequireReceiver);
+					o.SendMessage("OnResetPoint", SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}
@@ -65,7 +65,7 @@ public class MouseClick : MonoBehaviour {
 		
 		GameObject[] obj1 = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 		foreach(GameObject o in obj1) {
-			o.BroadcastMessage("OnStartLevel", SendMessageOptions.DontRequireReceiver);
+			o.SendMessage("OnStartLevel", SendMessageOptions.DontRequireReceiver);
 		}
 		
 	}

@@ -175,8 +175,8 @@ public class ObjectToHide : MonoBehaviour {
 				AfterOnBroken();
 				 
 				}
-			// toolBar is only found in night scenes; trigger handlers in a day scene would fail on
-			// a null toolBar.
+			// toolBar is only found in night scenes; in a day scene a tool hit finds no toolbar to
+			// tell.
 			toolBar = GameObject.FindWithTag("Tools_Bar").transform;
 			}
 	}
@@ -218,7 +218,7 @@ public class ObjectToHide : MonoBehaviour {
 		if(d > 5){
 			return;
 		}
-		if(other.name == itemName){
+		if(other.name == itemName && toolBar){
 			toolBar.SendMessage("GetTarget" , transform);	
 			tool = other.transform ;
 		}

@@ -131,6 +131,7 @@ public class ObjectToSet : MonoBehaviour {
 	void OnAlert (bool b ){
 		if(!b){
 			if(openMissionDialoge){
+				openMissionDialoge = false;
 				SaveMission();
 			}
 		}

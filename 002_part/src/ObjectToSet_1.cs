@@ -205,6 +205,7 @@ public class ObjectToSet_1 : MonoBehaviour {
 	
 	void OnAlert(bool b) {		
 		if(b == false && openMissionDialoge == true) {
+			openMissionDialoge = false;
 			SaveMission();
 		}
 	}

@@ -133,7 +133,7 @@ public class Player_Diver : MonoBehaviour
         foreach (GameObject g in FindObjectsOfType(typeof(GameObject)))
         {
 
-            g.BroadcastMessage("OnLoseLevel", transform, SendMessageOptions.DontRequireReceiver);
+            g.SendMessage("OnLoseLevel", transform, SendMessageOptions.DontRequireReceiver);
         
         }
         // Counts losses per level under a key built from the level name.

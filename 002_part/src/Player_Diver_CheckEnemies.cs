@@ -165,8 +165,6 @@ public class Player_Diver_CheckEnemies : MonoBehaviour
 
     void OnAlert(bool b)
     {
-        onAlert = b;
-
         if (!b)
         {
             
@@ -176,6 +174,7 @@ public class Player_Diver_CheckEnemies : MonoBehaviour
                 return;
 
         }
+        onAlert = b;
 
         if (!b)
         {

@@ -62,7 +62,7 @@ public class Player_Diver_Moving : MonoBehaviour
 
         }
 
-        if (underWaterJoy.IsPressed())
+        if (underWaterJoy.IsPressed() && !onAlert)
         {
             if (!underWater)
                 UnderWater_OnClickDown();

@@ -95,7 +95,7 @@ public class Player_Diver_UI : MonoBehaviour
         string[] st = name.Split('_');
         // Amount is the text after the last underscore, for example "enemy_bullet_0.2" gives 0.2;
         // a non-number throws.
-        float f = float.Parse(st[st.Length - 1]);
+        float f = float.Parse(st[st.Length - 1], System.Globalization.CultureInfo.InvariantCulture);
 
         // Damage names subtract, any other name adds health, capped at the starting value.
         if (name.Contains("bullet") || name.Contains("SimKhardar") || name.Contains("Min"))

@@ -273,9 +273,9 @@ public class Player_Diver_Weapons : MonoBehaviour
         }
 
 
-        // A box first restores one spare magazine; with all present it refills the current
-        // magazine instead.
-        if (bulletSymbol < orginalBbulletSymbol)
+        // A box first restores one spare magazine; with all present, or the current magazine
+        // empty, it refills the current magazine instead.
+        if (bulletSymbol < orginalBbulletSymbol && bulletCounter > 0)
         {
 
             bulletSymbol++;

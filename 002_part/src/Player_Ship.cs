@@ -93,11 +93,8 @@ public class Player_Ship : MonoBehaviour
             Vector3 pos = transform.position;
             pos.z -= 0.1f;
             Instantiate(particle_onDetroy, pos, transform.rotation);
-
-            // Lose1 is scheduled only when a destroy particle is assigned; without one the level
-            // never reaches the lose screen.
-            Invoke("Lose1", 1.5f);
         }
+        Invoke("Lose1", 1.5f);
     }
     void Strike()
     {
@@ -167,7 +164,7 @@ public class Player_Ship : MonoBehaviour
         CancelInvoke("WinLevel");
         foreach (GameObject go in FindObjectsOfType(typeof(GameObject)))
         {
-            go.BroadcastMessage("OnLoseLevel", transform, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnLoseLevel", transform, SendMessageOptions.DontRequireReceiver);
         }
 
         // The lose count is kept per level and is reset to 0 by OnResetPoint.

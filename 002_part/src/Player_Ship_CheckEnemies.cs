@@ -43,6 +43,8 @@ public class Player_Ship_CheckEnemies : MonoBehaviour
 
         if (enemies.Count > 0)
             GetNearestEnemy();
+        else
+            target = null;
 
         if (target)
         {
@@ -143,7 +145,8 @@ public class Player_Ship_CheckEnemies : MonoBehaviour
         enemyIndex++;
         if (enemyIndex < enemy.Count)
         {
-            enemy[enemyIndex].SendMessage("CalcBulletDestruction", "player_bullet_10000");
+            if (enemy[enemyIndex])
+                enemy[enemyIndex].SendMessage("CalcBulletDestruction", "player_bullet_10000");
             Invoke("CalcBulletDestructionDelay", 0.25f);
         }
     }

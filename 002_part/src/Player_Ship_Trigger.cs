@@ -110,14 +110,17 @@ public class Player_Ship_Trigger : MonoBehaviour
                     luncher.renderer.enabled = false;
 
                 // Smoke is hidden while blinking and restored by Blinking only if it had been
-                // showing.
-                smoking = smoke.gameObject.activeSelf;
+                // showing; a hit during blinking keeps what the first hit found.
+                if (blinkIndex == 0)
+                    smoking = smoke.gameObject.activeSelf;
                 if (smoking)
                     smoke.gameObject.SetActive(false);
 
                 // Restarts the blink cycle. The collider of the object that was hit is disabled so
-                // it cannot hit again until blinking ends.
+                // it cannot hit again until blinking ends; a cut-short blink frees the earlier one.
                 CancelInvoke("Blinking");
+                if (targetThatMakeMeBlink && targetThatMakeMeBlink.collider2D)
+                    targetThatMakeMeBlink.collider2D.enabled = true;
                 targetThatMakeMeBlink = other.transform;
                 targetThatMakeMeBlink.collider2D.enabled = false;
                 model.renderer.enabled = true;
@@ -149,7 +152,7 @@ public class Player_Ship_Trigger : MonoBehaviour
             {
                 // Damage is sent while touching a wall, encoded as "wall_<amount>" so
                 // ChangeHealthValue can parse it.
-                SendMessage("ChangeHealthValue", "wall_" + dec_health_wall);
+                SendMessage("ChangeHealthValue", "wall_" + dec_health_wall.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
         }
     }
@@ -178,7 +181,7 @@ public class Player_Ship_Trigger : MonoBehaviour
     //------------------------------------------------------------------
     void EnablePlayer(bool b)
     {
-        enablePlayer = true;
+        enablePlayer = b;
     }
 
     //------------------------------------------------------------------

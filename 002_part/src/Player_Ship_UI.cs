@@ -123,7 +123,7 @@ public class Player_Ship_UI : MonoBehaviour
         string[] n = name.Split('_');
         // The amount is the text after the last "_", e.g. "fuel_box_0.25" adds 0.25. A name
         // without a numeric suffix throws.
-        float hv = float.Parse(n[n.Length - 1]);
+        float hv = float.Parse(n[n.Length - 1], System.Globalization.CultureInfo.InvariantCulture);
         fuel += hv;
         fuel = Mathf.Clamp01(fuel);
     }
@@ -132,7 +132,7 @@ public class Player_Ship_UI : MonoBehaviour
     void ChangeHealthValue(string name)
     {
         string[] n = name.Split('_');
-        float hv = float.Parse(n[n.Length - 1]);
+        float hv = float.Parse(n[n.Length - 1], System.Globalization.CultureInfo.InvariantCulture);
 
 
         // These sources do damage unless the shield is up; every other name heals.

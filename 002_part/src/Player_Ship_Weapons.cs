@@ -217,7 +217,7 @@ public class Player_Ship_Weapons : MonoBehaviour {
 		}
 	}
 	void EnablePlayer(bool b){
-		enablePlayer = true;
+		enablePlayer = b;
 	}
 	void OnSetPoint(){
 		PlayerPrefs.SetInt(Application.loadedLevelName + "_bombCount",bomb_count);

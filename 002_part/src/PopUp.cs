@@ -56,7 +56,7 @@ public class PopUp : MonoBehaviour {
 		if(sendOnPopUp){
 			var gos = (GameObject[])FindObjectsOfType(typeof(GameObject));
 			foreach(var go in gos){
-				go.BroadcastMessage("OnPopUp",transform,SendMessageOptions.DontRequireReceiver);
+				go.SendMessage("OnPopUp",transform,SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		if(returnButton){
@@ -100,9 +100,11 @@ public class PopUp : MonoBehaviour {
 			}
 		}
 		
-		var gos = (GameObject[])FindObjectsOfType(typeof(GameObject));
-		foreach(var go in gos){
-			go.BroadcastMessage("OnStart_EndPopUp",transform,SendMessageOptions.DontRequireReceiver);
+		if(sendOnStart_EndPopUp){
+			var gos = (GameObject[])FindObjectsOfType(typeof(GameObject));
+			foreach(var go in gos){
+				go.SendMessage("OnStart_EndPopUp",transform,SendMessageOptions.DontRequireReceiver);
+			}
 		}
 
 		if(fadeOff){
@@ -116,7 +118,7 @@ public class PopUp : MonoBehaviour {
 		}
 		var gos = (GameObject[])FindObjectsOfType(typeof(GameObject));
 		foreach(var go in gos){
-			go.BroadcastMessage("PopUp_OnEnd",transform,SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("PopUp_OnEnd",transform,SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
@@ -131,7 +133,7 @@ public class PopUp : MonoBehaviour {
 		if(sendOnEndPopUp){
 			var gos = (GameObject[])FindObjectsOfType(typeof(GameObject));
 			foreach(var go in gos){
-				go.BroadcastMessage("OnEndPopUp",transform,SendMessageOptions.DontRequireReceiver);
+				go.SendMessage("OnEndPopUp",transform,SendMessageOptions.DontRequireReceiver);
 			} 
 		}
 		// A child pop-up hides its parent instead of itself.

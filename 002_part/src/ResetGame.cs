@@ -13,7 +13,7 @@ public class ResetGame : MonoBehaviour {
 		if(transform.name.Contains("replay")){
 			var gos = (GameObject[])FindObjectsOfType(typeof(GameObject));
 			foreach(var go in gos){
-				go.BroadcastMessage("OnResetPoint",transform,SendMessageOptions.DontRequireReceiver);
+				go.SendMessage("OnResetPoint",transform,SendMessageOptions.DontRequireReceiver);
 			}
 		}else{
 			PlayerPrefs.SetString("LevelToPlay","Night1");

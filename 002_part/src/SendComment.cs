@@ -24,6 +24,7 @@ public class SendComment : MonoBehaviour
     void OnEnable ()
     {
         loading.renderer.enabled = false;
+        checkAlert = false;
         string s = PlayerPrefs.GetString("Name_Comment", string.Empty);
         name.GetComponent<InputField>().text = s;
         s = PlayerPrefs.GetString("Email_Comment", string.Empty);
@@ -39,8 +40,9 @@ public class SendComment : MonoBehaviour
 
     void SaveComment()
     {
-        // Once a successful send has scheduled the close, further sends are ignored.
-        if (IsInvoking("OnBackButton1"))
+        // Once a successful send has scheduled the close, or while a send is loading, further
+        // sends are ignored.
+        if (IsInvoking("OnBackButton1") || checkAlert)
             return;
 
         string n = name.GetComponent<InputField>().text;

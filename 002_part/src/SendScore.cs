@@ -35,6 +35,7 @@ public class SendScore : MonoBehaviour
     {
         Camera.main.SendMessage("TargetToTrig", transform);
         loading.renderer.enabled = false;
+        onSending = false;
 
         totalScore = PlayerPrefs.GetInt("TotalScore", 0);
         u = PlayerPrefs.GetString("UserName", string.Empty);
@@ -66,8 +67,8 @@ public class SendScore : MonoBehaviour
 
     public void SendUserData() //when that send to score
     {
-        // onSending keeps repeated taps from starting several coroutines; it is only reset at the
-        // end of SendMail.
+        // onSending keeps repeated taps from starting several coroutines; it is reset at the end of
+        // SendMail and when the panel opens again.
         if (onSending)
             return;
 

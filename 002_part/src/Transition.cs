@@ -80,9 +80,7 @@ public class Transition : MonoBehaviour
         GameObject[] gameObjects = (GameObject[])GameObject.FindObjectsOfType(typeof(GameObject));
         for (var i = 0; i < gameObjects.Length; i++)
          {
-             // BroadcastMessage also reaches children, so a child may receive OnEndLevel more than
-             // once.
-             gameObjects[i].BroadcastMessage("OnEndLevel", SendMessageOptions.DontRequireReceiver);
+             gameObjects[i].SendMessage("OnEndLevel", SendMessageOptions.DontRequireReceiver);
          }
 
 

@@ -95,7 +95,7 @@ public class Volume : MonoBehaviour {
 	}
 	
 	void OnWinLevel(){
-		if(destroyOnEndLevel){
+		if(destroyOnEndLevel && audio){
 			audio.volume = 0 ;
 			target = null ;
 		}
@@ -117,6 +117,7 @@ public class Volume : MonoBehaviour {
 		if(audio){
 			onPause = false ;
 			audio.volume = volume ;
+			if(PlayerPrefs.GetString(soundKind+"Volume","on") == "off") { audio.volume = 0 ; }
 		}
 	}
 	

@@ -29,7 +29,7 @@ public class Win : MonoBehaviour {
 		timeSurvive = (int)(Time.timeSinceLevelLoad +  surviveTimeSaved  );
 		
 		foreach (GameObject go in FindObjectsOfType(typeof(GameObject))) {
-		    go.BroadcastMessage("OnWinLevel",SendMessageOptions.DontRequireReceiver);
+		    go.SendMessage("OnWinLevel",SendMessageOptions.DontRequireReceiver);
 		}
 		
 		string LevelRemoved = PlayerPrefs.GetString(  Application.loadedLevelName+"_dynamiteTimer"  , "true" ) ;

@@ -62,8 +62,8 @@ public class crHighScoresCS : MonoBehaviour {
             // Every entry must contain '=', or fields[1] is out of range.
             _scores += fields[1] + '\n';
         }
-        _names.Remove(_names.Length - 1);
-        _scores.Remove(_scores.Length - 1);
+        if (_names.Length > 0) _names = _names.Remove(_names.Length - 1);
+        if (_scores.Length > 0) _scores = _scores.Remove(_scores.Length - 1);
 
         // Each row gets 16 pixels of scroll height, and the status field is counted as a row.
         windowHeight = args.Length * 16;

@@ -118,7 +118,7 @@ public class OnlineTests : TestBase
         Host.Run(3);
         Host.PressGuiButton("View");
         Host.Frames(2);
-        Assert.Equal(new[] { "Window:High Scores", "Label:Ann\n", $"Label:{shown}\n", "Button:Back" }, Host.GuiDrawn.Take(4));
+        Assert.Equal(new[] { "Window:High Scores", "Label:Ann", $"Label:{shown}", "Button:Back" }, Host.GuiDrawn.Take(4));
         Assert.DoesNotContain("Box:High Scores demo", Host.GuiDrawn);
         Host.PressGuiButton("Back");
         Host.Frames(2);
