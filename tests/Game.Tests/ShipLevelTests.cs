@@ -144,6 +144,7 @@ public class ShipLevelTests : TestBase
             var p = new GameObject("@MM@cp", typeof(SetPoint));
             p.transform.position = new Vector3(1, 7);
             p.GetComponent<SetPoint>().inMissionForDay = true;
+            Put(Camera.main.transform, "nested", typeof(Recorder));
         });
         Host.Run(1.5f);
         Assert.Equal("false", PlayerPrefs.GetString("Day1_Mission_@MM@cp"));
@@ -175,6 +176,7 @@ public class ShipLevelTests : TestBase
         Assert.Equal("false", PlayerPrefs.GetString("Day1_Mission_@MM@cp"));
         Assert.Equal(-1, PlayerPrefs.GetInt("Day1_bulletCount"));
         Assert.Equal("true", PlayerPrefs.GetString("Day1_GameOver"));
+        Assert.Single(Find<Recorder>().got, "OnResetPoint");
     }
 
     [Fact]
@@ -217,7 +219,7 @@ public class ShipLevelTests : TestBase
     public void J37_WinScoresTimeHealthMedalsAndLossesShowsTheMedalsAndSavesTheResult()
     {
         PlayerPrefs.SetInt("Day1_LoseCount", 2);
-        Load("Day1", () => Day(100));
+        Load("Day1", () => { Day(100); Put(Camera.main.transform, "nested", typeof(Recorder)); });
         Host.Run(1.5f);
         Camera.main.transform.Find("win").gameObject.SetActive(true);
         var medal3 = win.medals.Find("3").animation;
@@ -228,6 +230,7 @@ public class ShipLevelTests : TestBase
         Assert.Equal(3, PlayerPrefs.GetInt("Day1_Medal"));
         Assert.Equal(1, PlayerPrefs.GetInt("Day1_BestTime"));
         Assert.Equal("Night2", PlayerPrefs.GetString("LevelToPlay"));
+        Assert.Single(Find<Recorder>().got, "OnWinLevel");
     }
 
     // ---- scene data ----

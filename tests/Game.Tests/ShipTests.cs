@@ -397,6 +397,7 @@ public class ShipTests : TestBase
         speed = 10;
         PlayerPrefs.SetFloat("Day1_fuel", 0.001f); PlayerPrefs.SetInt("Day1_LoseCount", 2);
         Level("Day1");
+        Find<Player_Ship>().particle_onDetroy = null;
         var lose = cam.transform.Find("lose").gameObject;
         Host.Frames(6);
         Assert.Equal(Vector3.zero, Moved());

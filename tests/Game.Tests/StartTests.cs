@@ -42,14 +42,14 @@ public class StartTests : TestBase
     {
         var seen = new System.Collections.Generic.List<string>();
         Host.Scene("Day1", () => Scenes.Camera("Day1_Camera"));
-        Load("MainMenu", () => Scenes.MainMenu().AddComponent<Recorder>());
+        Load("MainMenu", () => Scenes.Add("nested", Scenes.MainMenu().transform, typeof(Recorder)));
         Host.Frames(2);
         var transition = Find<Transition>();
         var board = transition.board.animation;
         Assert.Equal("Board_Open", board.clip.name);
 
         transition.SendMessage("NextLevelToLoad", "Day1");
-        Assert.Contains("OnEndLevel", Find<Recorder>().got);
+        Assert.Equal(new[] { "OnStartLevel", "OnEndLevel" }, Find<Recorder>().got);
         Host.Step();
         Assert.True(board.IsPlaying("Board_Close"));
 

@@ -35,4 +35,6 @@ public class Recorder : MonoBehaviour
     void Child_OnClickUp() => got.Add("Child_OnClickUp");
     void OnEndLevel() => got.Add("OnEndLevel");
     void OnStartLevel() => got.Add("OnStartLevel");
+    void OnResetPoint() => got.Add("OnResetPoint");
+    void OnWinLevel() => got.Add("OnWinLevel");
 }
