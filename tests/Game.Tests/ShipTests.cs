@@ -209,12 +209,16 @@ public class ShipTests : TestBase
     [Fact]
     public void J25_BulletsBombsAndSpecialWeapon()
     {
-        Level("Day3", () => { Target("e1", 7, 2, 20, typeof(Enemy_Trigger)); Target("e2", -7, 3, 20, typeof(Enemy_Trigger)); });
+        Level("Day3", () => { Target("e1", 7, 2, 20, typeof(Enemy_Trigger)); Target("e2", -7, 3, 20, typeof(Enemy_Trigger)); Target("e3", 6, 3); });
         var w = Find<Player_Ship_Weapons>();
         Assert.Equal("bar3", Get<SpriteRenderer>(w.bomb_bar).sprite.name);
         Host.Frames(2);
         Down(bu); Host.Run(0.5f); Up(bu); Host.Step();
         Assert.Equal("87", Get<Text>(w.bulletCount_ui).text);
+        p.SendMessage("EnablePlayer", false);
+        Down(bu); Host.Run(0.5f); Up(bu); Host.Step();
+        Assert.Equal("87", Get<Text>(w.bulletCount_ui).text);
+        p.SendMessage("EnablePlayer", true);
 
         p.SendMessage("FireBullet");
         Tap(bu);
@@ -243,9 +247,10 @@ public class ShipTests : TestBase
         Assert.Equal("1", Get<Text>(w.specialWeapon_font).text);
         Host.Run(2.9f);
         var hb = All<HealthBar>().ToList();
-        Assert.Equal(new[] { 20f, 20f }, hb.Select(h => h.health));
+        Assert.Equal(new[] { 20f, 20f, 20f }, hb.Select(h => h.health));
+        Object.Destroy(hb[2].gameObject); // a listed enemy gone before its turn
         Host.Run(0.5f);
-        Assert.Equal(new[] { -9980f, -9980f }, hb.Select(h => h.health));
+        Assert.Equal(new[] { -9980f, -9980f }, hb.Take(2).Select(h => h.health));
         Host.Run(3);
         Assert.False(chat.activeSelf);
     }
@@ -347,8 +352,12 @@ public class ShipTests : TestBase
         mine.transform.position = new Vector3(0, 3);
         Host.Run(0.1f);
         Assert.False(tr.model.renderer.enabled);
+        var mine2 = Put("Min_0");
+        Host.Frames(2);
+        Assert.True(mine.collider2D.enabled); // a second hit while blinking frees the first
+        mine2.transform.position = new Vector3(0, 3);
         Host.Run(1.2f);
-        Assert.True(tr.model.renderer.enabled && mine.collider2D.enabled);
+        Assert.True(tr.model.renderer.enabled && mine2.collider2D.enabled);
 
         Put("Ship_1", 0.3f);
         Host.Frames(2);
