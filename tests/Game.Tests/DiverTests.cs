@@ -285,6 +285,12 @@ public class DiverTests : TestBase
         Assert.Equal("5", bombs.text);
         Run(1.6f);
         Assert.False(box);
+        Push(w.shootJoy, true);
+        Until(() => count.text == "0" && !mag(1));
+        Push(w.shootJoy, false);
+        Box(At(new GameObject("uzi_box", typeof(Animation)), 0, 0), 1);
+        Step();
+        Assert.Equal("45", count.text); // an empty magazine is refilled
     }
 
     [Fact]
@@ -391,7 +397,8 @@ public class DiverTests : TestBase
             a.night_object = dyn.transform;
             C<Dynamite>(dyn).text_timer = T("text", dyn, typeof(Text));
             flag = Spot<ObjectToSet>("flag", null, -2, -1);
-            flag.endLevel = true;
+            (flag.endLevel, flag.inMission, flag.missionDialogeAfterAlert) = (true, true, true);
+            (a.inMission, a.missionDialogeAfterAlert) = (true, true);
             var t = new GameObject("timer", typeof(Text), typeof(AudioSource), typeof(Dynamite_Timer)) { tag = "Dynamite_Timer" };
             timer = C<Text>(t);
             var dt = C<Dynamite_Timer>(t);
@@ -430,6 +437,8 @@ public class DiverTests : TestBase
         Assert.Equal("--:--", timer.text);
 
         Assert.True(Use(tool, flag));
+        for (int i = 0; i < 2; i++) { flag.SendMessage("OnAlert", false); a.SendMessage("OnAlert", false); }
+        Assert.Equal((1, 1), (PlayerPrefs.GetInt("Night1_flag"), PlayerPrefs.GetInt("Night1_strip_a")));
         Assert.False(Shown("win"));
         Run(2.5f);
         Assert.True(Shown("win"));
@@ -450,6 +459,7 @@ public class DiverTests : TestBase
             buoy = Spot<ObjectToSet_1>("buoy", null, -2, 2);
             flag = Spot<ObjectToSet>("flag", null, -2, -1);
             pole = Spot<ObjectToSet>("pole", null, -4, -1); // left unplaced
+            Spot<ObjectToHide>("crate", null, 4, 2); // left unbroken
             (raft.day_object, buoy.day_object, flag.day_object, pole.day_object) = (Day(raft), Day(buoy), Day(flag), Day(pole));
             mine = At(new GameObject("Min", typeof(SpriteRenderer), typeof(OnDay_OnBroken)), 0, -3);
             Box(mine, 1);
@@ -481,5 +491,7 @@ public class DiverTests : TestBase
         Assert.True(raft.day_object.renderer.enabled && flag.day_object.renderer.enabled);
         Assert.False(buoy.day_object || pole.day_object);
         Assert.True(post);
+        Box(At(new GameObject("item"), 4, 2), 1); // a day tool hit finds no toolbar
+        Step();
     }
 }
