@@ -208,6 +208,10 @@ public class DiverTests : TestBase
         Push(m.underWaterJoy, false);
         Step();
         Assert.Equal(15, d.transform.position.z);
+        Child("onAlert").SendMessage("EnableAlert", 0f, SendMessageOptions.RequireReceiver);
+        Push(m.underWaterJoy, true);
+        Frames(2);
+        Assert.Equal(15, d.transform.position.z);
     }
 
     [Fact]
@@ -300,8 +304,10 @@ public class DiverTests : TestBase
         var hp = C<Image>(C<Player_Diver_UI>(d).health_bar);
         var joy = C<Player_Diver_Moving>(d).moveJoy;
         Frames(2);
-        Touch("enemy_bullet_20");
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); // comma decimals
+        Touch("enemy_bullet_20.0");
         Step();
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         Assert.Equal(.8f, hp.fillAmount, 3);
         Assert.True(Child("player_OnStrike_Alert").animation.isPlaying);
 

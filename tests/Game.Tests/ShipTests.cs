@@ -300,7 +300,7 @@ public class ShipTests : TestBase
         {
             g = new GameObject("Diver", typeof(Player_Diver_CheckEnemies), typeof(AngleLog)) { tag = "Player" };
             var d = g.GetComponent<Player_Diver_CheckEnemies>();
-            d.minDistance = 6; d.radiousToGetTarget = Scan(g.transform); d.aim = Aim(g.transform); d.enemies = new List<Transform>();
+            d.minDistance = 9; d.radiousToGetTarget = Scan(g.transform); d.aim = Aim(g.transform); d.enemies = new List<Transform>();
         });
         var log = g.GetComponent<AngleLog>().got;
         var alert = cam.transform.Find("onAlert");
@@ -309,6 +309,11 @@ public class ShipTests : TestBase
         alert.SendMessage("EnableAlert", (object)0f);
         Host.Run(0.5f);
         Assert.Equal(new Vector3(2, 2), log.Last());
+        g.transform.position = new Vector3(0, -6); // more than 5 below the alert's start
+        alert.SendMessage("DisableAlert");
+        log.Clear();
+        Host.Step();
+        Assert.NotEmpty(log);
 
         Object.Destroy(e);
         Host.Run(3);
