@@ -13,6 +13,7 @@ public class MenuTests : TestBase
         void OnPause() => got.Add("OnPause");
         void OnResume() => got.Add("OnResume");
         void OnEndLevel() => got.Add("OnEndLevel");
+        void OnStart_EndPopUp(Transform t) => got.Add("OnStart_EndPopUp");
         void DisableAll(Transform t) => got.Add("DisableAll " + t.name);
     }
 
@@ -197,6 +198,7 @@ public class MenuTests : TestBase
             help = Pop("help", null);
             help.transform.position = new Vector3(3, 3, -9.5f);
             help.blurOn = help.blurOff = true;
+            help.sendOnStart_EndPopUp = false;
             Obj("closePopUp_Button", help.transform, 2, 1);
             open = Obj("open", null, -3);
             open.AddComponent<Open_PopUp>().popUp = help.transform;
@@ -219,6 +221,7 @@ public class MenuTests : TestBase
         Assert.True(ui.enabled);
         Assert.Empty(Find<BackButton>().target);
         Assert.True(Host.RunUntil(() => Alpha("Fade1") == 0));
+        Assert.DoesNotContain("OnStart_EndPopUp", rx.got);
     }
 
     [Fact]
@@ -255,6 +258,9 @@ public class MenuTests : TestBase
         OnCam("Fade2").SendMessage("Lose");
         Assert.True(Host.RunUntil(() => Alpha("Fade2") == 0.8f));
         Assert.True(Host.RunUntil(() => Alpha("Fade2") == 0));
+        OnCam("Fade2").SendMessage("Lose");
+        Host.Step();
+        Assert.True(OnCam("Fade2").renderer.enabled); // shown again after In hid it
     }
 
     // A button inside the pop-up that leaves for the level once the pop-up has closed.
