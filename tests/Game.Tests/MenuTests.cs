@@ -120,7 +120,7 @@ public class MenuTests : TestBase
 
         Assert.True(Host.RunUntil(() => Alpha("Fade1") == 0.99f));
         Esc();
-        Assert.Equal(new[] { "OnPause", "OnResume" }, rx.got);
+        Assert.Equal(new[] { "OnPause", "OnResume", "OnStart_EndPopUp" }, rx.got);
         Assert.True(Host.RunUntil(() => !pause.gameObject.activeSelf && Alpha("Fade1") == 0));
         Assert.Empty(Find<BackButton>().target);
         Assert.Equal(1, Time.timeScale);

@@ -308,6 +308,10 @@ public class NightTests : TestBase
         Assert.True(mover.transform.localPosition.x > stopped);
         Assert.Equal("-abcabc", sprites);
         Assert.Equal("+2.+4.", sounds);
+        var compass = Find<Compass_Direction>();
+        compass.player.eulerAngles = new Vector3(0, 0, 10);
+        Host.Step();
+        Assert.InRange(compass.transform.eulerAngles.z, 300, 360); // the short way, over north
     }
 
     [Fact]

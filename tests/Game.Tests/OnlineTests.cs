@@ -75,6 +75,9 @@ public class OnlineTests : TestBase
 
         s.username.GetComponent<InputField>().text = "Ann";
         s.SendMessage("SendUserData");
+        s.gameObject.SetActive(false); // closed while the probe is pending
+        s.gameObject.SetActive(true);
+        s.SendMessage("SendUserData");
         Host.Frames(3);
         Assert.False(s.gameObject.activeSelf);
         Assert.True(Playing(s.registerComplete_alert));

@@ -61,7 +61,8 @@ public class SettingsTests : TestBase
     [Fact]
     public void J11_VolumeFadesByDistanceMutesOnPauseKeepsToItsStage()
     {
-        AudioSource near = null; Volume day = null;
+        AudioSource near = null; Volume day = null, wind = null;
+        PlayerPrefs.SetString("SFXVolume", "off");
         Load("Night1", () =>
         {
             Pop("pause", Scenes.Add("pause", Scenes.Camera("Night1_Camera").transform).transform);
@@ -72,6 +73,7 @@ public class SettingsTests : TestBase
             (near = v.audio).clip = new AudioClip();
             day = Add<Volume>("gull", null, typeof(AudioSource));
             day.justForDay = true;
+            wind = Add<Volume>("wind", null, typeof(AudioSource));
         });
         Host.Step();
         Assert.False(day);
@@ -85,6 +87,7 @@ public class SettingsTests : TestBase
         Escape();
         Host.Step();
         Assert.Equal(0.6f, near.volume, 4);
+        Assert.Equal(0, wind.audio.volume); // the "off" setting holds after resume
     }
 
     [Fact]
