@@ -19,8 +19,7 @@ public class DownloadImage : MonoBehaviour {
 	}
 	IEnumerator SetSprite ( WWW www ) {
 		yield return www;
-		Sprite sprite=new Sprite();
-		sprite=Sprite.Create(www.texture , new Rect(0 , 0 , www.texture.width , www.texture.height) , new Vector2(.5f , 0) ,100.0f);
+		Sprite sprite=Sprite.Create(www.texture , new Rect(0 , 0 , www.texture.width , www.texture.height) , new Vector2(.5f , 0) ,100.0f);
 		SendMessage("DownloadedSprite" , sprite);
 		
 		

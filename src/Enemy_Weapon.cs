@@ -61,7 +61,7 @@ public class Enemy_Weapon : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if((bool)luncher)
+		if(luncher)
         {
 			dist = Vector2.Distance(centerObject.position, player.position);
 			// Fires in day levels always, and in other levels only while alerted.

@@ -80,8 +80,6 @@ public class ObjectToHide : MonoBehaviour {
 		if(player.position.y > transform.position.y ){
 			Camera.main.transform.SendMessage("Lock_Camera",true);
 		}
-		float d = Vector2.Distance(player.position , transform.position);
-		
 	}
 	void FinishPosition(){
 		if(tool){
@@ -239,7 +237,6 @@ public class ObjectToHide : MonoBehaviour {
 		if(tool){
 			tool.SendMessage("DisableCollider" , SendMessageOptions.DontRequireReceiver);
 		}
-		float d = Vector2.Distance(player.position , transform.position);
 		// Leaving with the bar unfinished on an alert object raises the alert and retags it as an
 		// enemy.
 		if(other.name.Contains(itemName)&&onToolbar){

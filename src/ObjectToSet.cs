@@ -65,10 +65,7 @@ public class ObjectToSet : MonoBehaviour {
 		if(d<4){
 			// Alpha rises as the player approaches: at 2 units, 0.4 + 2*0.4 = 1.2; at 4 units or
 			// more it is 0.4.
-			float devide = 0.8f/d;
-			float ss = 4-d;
-			float r = ss*devide;
-			c.a = r+0.4f;
+			c.a = (4-d)*(0.8f/d)+0.4f;
 		}else {
 			c.a = 0.4f;
 		}
@@ -224,7 +221,6 @@ public class ObjectToSet : MonoBehaviour {
 	} 
 	void OnTriggerExit2D (Collider2D other){
 		onToolbar = false;
-		float d = Vector2.Distance(player.position , transform.position);
 		if(other.name.Contains(itemName)){
 			toolBar.SendMessage("Render");
 		}

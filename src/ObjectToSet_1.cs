@@ -77,10 +77,7 @@ public class ObjectToSet_1 : MonoBehaviour {
 		// Within 4 units, alpha is 0.4 + 0.8*(4-m)/m; at m=2 that is 1.2 and at m=1 it is 2.8, so
 		// it saturates close in; farther away it stays at 0.4.
 		if(m < 4) {
-			float y = 0.8f / m;
-			float y1 = 4 - m ;
-			float a = y1 * y;
-			c.a  = a+0.4f;
+			c.a = (4 - m) * (0.8f / m) + 0.4f;
 		}
 		else {
 			c.a = 0.4f;

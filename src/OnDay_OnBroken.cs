@@ -74,8 +74,7 @@ public class OnDay_OnBroken : MonoBehaviour {
 		status = "broken";
 		
 		if(particle_onBroken) {
-			GameObject obj = null;
-			obj = Instantiate(particle_onBroken, transform.position, transform.rotation) as GameObject;
+			GameObject obj = Instantiate(particle_onBroken, transform.position, transform.rotation) as GameObject;
 			obj.transform.SetParent(transform.parent);
 		}
 		

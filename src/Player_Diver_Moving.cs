@@ -158,12 +158,10 @@ public class Player_Diver_Moving : MonoBehaviour
         GetComponent<SpriteRenderer>().color = alpha;
 
         underWater = true;
-        Vector3 vScale ;
 
         Vector3 scale = Vector3.one * underWater_scale;
         transform.localScale = scale;
 
-        vScale = scale;
         // Diving moves the diver to z 20, surfacing back to 15; Blinking toggles between the same
         // two depths.
         transform.position = new Vector3(transform.position.x, transform.position.y, 20);

@@ -180,9 +180,7 @@ public class Player_Diver_Weapons : MonoBehaviour
     void BulletFunction(GameObject b, Transform shootPosition, GameObject g)
     {
 
-        GameObject middleBullet = null;
-
-        middleBullet = (GameObject)Instantiate(b, shootPosition.position, shootPosition.rotation);
+        GameObject middleBullet = (GameObject)Instantiate(b, shootPosition.position, shootPosition.rotation);
         // Parenting to the launcher and zeroing local angles gives the bullet the launcher's
         // rotation, then it is released into the world.
         middleBullet.transform.SetParent(luncher);
@@ -193,8 +191,6 @@ public class Player_Diver_Weapons : MonoBehaviour
 
         // Named from the prefab in lower case, the name other scripts match on.
         middleBullet.name = g.name.ToLower();
-
-        middleBullet = null;
     
     }
 

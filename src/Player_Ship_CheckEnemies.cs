@@ -20,7 +20,6 @@ public class Player_Ship_CheckEnemies : MonoBehaviour
     // for special weapon
     List<Transform> enemy;
     int enemyIndex = -1;
-    private Transform t;
 
     //------------------------------------------------------------------
     void Start()

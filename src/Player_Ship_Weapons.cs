@@ -111,7 +111,6 @@ public class Player_Ship_Weapons : MonoBehaviour {
 		bomb1.transform.localEulerAngles = Vector3.zero;
 		bomb1.transform.SetParent(null);
 		bomb1.name = bomb.name.ToLower();
-		bomb1 = null;
 		
 		Bomb_Loading();
 	}
@@ -119,10 +118,8 @@ public class Player_Ship_Weapons : MonoBehaviour {
 		if(!enablePlayer || !luncher){
 			return;
 		}
-		GameObject bullet1 = null;
-		GameObject bullet1Particle = null;
-		bullet1 = (GameObject)Instantiate(b,shootPosition.position,shootPosition.rotation);
-		bullet1Particle = (GameObject)Instantiate(particle_luncher1,middleShootPosition.position,middleShootPosition.rotation);
+		var bullet1 = (GameObject)Instantiate(b,shootPosition.position,shootPosition.rotation);
+		var bullet1Particle = (GameObject)Instantiate(particle_luncher1,middleShootPosition.position,middleShootPosition.rotation);
 		bullet1Particle.transform.SetParent(luncher);
 		bullet1.transform.SetParent(luncher);
 		bullet1.transform.localEulerAngles = Vector3.zero;
@@ -138,7 +135,6 @@ public class Player_Ship_Weapons : MonoBehaviour {
 			meter += meter/5;
 			bullet1.name = bullet.name.ToLower()+"_"+meter;
 		}
-		bullet1 = null;
 	}
 	/// <summary>
 	/// Reload bar: adds 0.02 every 0.02 s, about 51 steps or roughly one second, then resets to

@@ -138,8 +138,7 @@ public class PopUp : MonoBehaviour {
 		}
 		// A child pop-up hides its parent instead of itself.
 		if(isChild){
-			GameObject child = transform.parent.gameObject;
-			child.SetActive(false);
+			transform.parent.gameObject.SetActive(false);
 		}else{
 			gameObject.SetActive(false);
 		}

@@ -27,8 +27,6 @@ public class Transition : MonoBehaviour
         // levels.
         DontDestroyOnLoad(gameObject);
 	    animationClip = board.animation.clip;
-
-        DontDestroyOnLoad(gameObject);
 	}
 	// Update is called once per frame
 	void Update ()
