@@ -49,8 +49,8 @@ public class Enemy_Trigger : MonoBehaviour {
     {
         // The damage is the last underscore-separated part of the name, e.g. "player_bullet_3"
         // gives 3; a non-number there throws.
-        string[] name = other.Split('_');
-        int strikeNo = int.Parse(name[name.Length - 1]);
+        string[] parts = other.Split('_');
+        int strikeNo = int.Parse(parts[parts.Length - 1]);
         if (audio_OnStrike)
         {
             audio.clip = audio_OnStrike;

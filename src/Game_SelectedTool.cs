@@ -12,7 +12,7 @@ public class Game_SelectedTool : MonoBehaviour
     public Sprite level3_sprite;
     public Sprite level3_sprite_green;
     public Transform hale;
-    string name;
+    string baseName;
     // Use this for initialization
     void Start()
     {
@@ -37,13 +37,13 @@ public class Game_SelectedTool : MonoBehaviour
             }
         }
         // The base name is saved, since OnClickUp adds a "1" suffix and OnClickDown restores it.
-        name = transform.name;
+        baseName = transform.name;
         OnClickUp();
     }
     void OnClickDown()
     {
         renderer.enabled = true;
-        transform.name = name;
+        transform.name = baseName;
         transform.parent.localScale = Vector3.one * 0.95f;
         hale.renderer.enabled = true;
 
@@ -63,7 +63,7 @@ public class Game_SelectedTool : MonoBehaviour
     void OnClickUp()
     {
         renderer.enabled = false;
-        transform.name = name + "1";
+        transform.name = baseName + "1";
         transform.parent.localScale = Vector3.one;
         hale.renderer.enabled = false;
 

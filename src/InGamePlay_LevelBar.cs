@@ -73,14 +73,14 @@ public class InGamePlay_LevelBar : MonoBehaviour {
 
 		// The player's y drives the horizontal cursor, so the bar measures depth progress, not
 		// sideways movement.
-		float new_x = player.localPosition.y;
+		float playerY = player.localPosition.y;
 
 		var cursorPos = cursor.localPosition;
-		cursorPos.x = ((new_x - player_firstPos) / (zarib_distance)) + levelBar_firstPos;
+		cursorPos.x = ((playerY - player_firstPos) / (zarib_distance)) + levelBar_firstPos;
 		cursor.localPosition = cursorPos;
 		
 		// metraj
-		metraj = (new_x - player_firstPos) * (zarib_metraj);
+		metraj = (playerY - player_firstPos) * (zarib_metraj);
 		metraj_text.GetComponent<Text>().text = metraj.ToString("f2") + " m";
 		
 		// endLevel makes the end-of-level messages go out once, not every frame past the finish.
@@ -95,7 +95,7 @@ public class InGamePlay_LevelBar : MonoBehaviour {
 			
 			pos = player_deltaPos / 4.0f;
 			// Advances at quarter marks of the range, one step per frame at most.
-			if(new_x - player_firstPos > pos * positionIndex){
+			if(playerY - player_firstPos > pos * positionIndex){
 				positionIndex++;
 			}
 		}

@@ -77,15 +77,15 @@ public class Level_Appear : MonoBehaviour {
 
 	void GetSprite(){
 
-		string name = string.Empty;
+		string spriteName = string.Empty;
 		
 		// A scene name with neither Night nor Day leaves the name empty.
 		if(Application.loadedLevelName.Contains("Night")){
-			name = "Night_Sea";
+			spriteName = "Night_Sea";
 		}else if(Application.loadedLevelName.Contains("Day")){
-			name = "Day_Sea";
+			spriteName = "Day_Sea";
 		}
 		
-		bg.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(name);
+		bg.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(spriteName);
 	}
 }

@@ -9,7 +9,7 @@ public class Missions : MonoBehaviour {
 	public int[] missonsCount;
 	public Transform lines;
 	
-	bool checked1;
+	bool isChecked;
 
 	void OnPause(){
 		
@@ -21,8 +21,8 @@ public class Missions : MonoBehaviour {
 	void OnWinLevel(){
 
 		// Checks once on a win; on pause it checks every time.
-		if(!checked1){
-			checked1 = true;
+		if(!isChecked){
+			isChecked = true;
 			CheckMissions();
 		}
 		

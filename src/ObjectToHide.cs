@@ -54,12 +54,12 @@ public class ObjectToHide : MonoBehaviour {
 		Invoke("CheckStatus" , 0.02f);
 		Invoke("EnableLock", 0.03f);
 		c = GetComponent<SpriteRenderer>().color;
-		string i = Application.loadedLevelName;
+		string levelName = Application.loadedLevelName;
 		// Harder levels fill the bar faster per frame: 0.01 becomes 0.0125 in a level named with
 		// "2" and about 0.0167 with "3". A name containing both uses the "2" rule.
-		if(i.Contains("2")){
+		if(levelName.Contains("2")){
 			dec /=0.8f;
-		}else if (i.Contains("3")){
+		}else if (levelName.Contains("3")){
 			dec /=0.6f;
 		}
 	}

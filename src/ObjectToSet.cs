@@ -44,10 +44,10 @@ public class ObjectToSet : MonoBehaviour {
 		Invoke("CheckStatus" , 0.4f);
 		Invoke("EnableLock", 0.45f);
 		c = GetComponent<SpriteRenderer>().color;
-		string i = Application.loadedLevelName;
-		if(i.Contains("2")){
+		string levelName = Application.loadedLevelName;
+		if(levelName.Contains("2")){
 			dec /=0.8f;
-		}else if (i.Contains("3")){
+		}else if (levelName.Contains("3")){
 			dec /=0.6f;
 		}
 	}

@@ -51,13 +51,13 @@ public class ObjectToSet_1 : MonoBehaviour {
 		
 		c = GetComponent <SpriteRenderer>().color;
 		
-		string n = Application.loadedLevelName;
+		string levelName = Application.loadedLevelName;
 		
 		// Levels whose name contains "2" or "3" reduce dec to 80% or 60% of its value.
-		if(n.Contains("2")) {
+		if(levelName.Contains("2")) {
 			dec *= 0.8f;
 		}
-		else if(n.Contains("3")) {
+		else if(levelName.Contains("3")) {
 			dec *= 0.6f;
 		}
 	}
@@ -72,12 +72,12 @@ public class ObjectToSet_1 : MonoBehaviour {
 			}
 		}
 		
-		float m = Vector2.Distance(player.position, transform.position);
+		float distance = Vector2.Distance(player.position, transform.position);
 		
-		// Within 4 units, alpha is 0.4 + 0.8*(4-m)/m; at m=2 that is 1.2 and at m=1 it is 2.8, so
-		// it saturates close in; farther away it stays at 0.4.
-		if(m < 4) {
-			c.a = (4 - m) * (0.8f / m) + 0.4f;
+		// Within 4 units, alpha is 0.4 + 0.8*(4-distance)/distance; at 2 that is 1.2 and at 1 it is
+		// 2.8, so it saturates close in; farther away it stays at 0.4.
+		if(distance < 4) {
+			c.a = (4 - distance) * (0.8f / distance) + 0.4f;
 		}
 		else {
 			c.a = 0.4f;
@@ -209,14 +209,14 @@ public class ObjectToSet_1 : MonoBehaviour {
 	
 	void SaveMission() {
 		// Counts completions for each level and object name.
-		int i = PlayerPrefs.GetInt(Application.loadedLevelName + "_" + transform.name , 0);
+		int score = PlayerPrefs.GetInt(Application.loadedLevelName + "_" + transform.name , 0);
 		
-		i++;
+		score++;
 		
-		PlayerPrefs.SetInt(Application.loadedLevelName + "_" + transform.name , i);
+		PlayerPrefs.SetInt(Application.loadedLevelName + "_" + transform.name , score);
 		
-		Transform o = GameObject.FindWithTag("MissionComplete").transform.GetChild(0);
-		o.gameObject.SetActive(true);	
+		Transform missionTrig = GameObject.FindWithTag("MissionComplete").transform.GetChild(0);
+		missionTrig.gameObject.SetActive(true);	
 	}
 	
 	void CheckStatus() {

@@ -86,19 +86,19 @@ public class Player_Diver : MonoBehaviour
 
     void OnCheckPoint()
     {
-        string st =  PlayerPrefs.GetString(Application.loadedLevelName + "_PlayerPosition");
+        string pos =  PlayerPrefs.GetString(Application.loadedLevelName + "_PlayerPosition");
 
 
         // Stored as "x#y"; a reset writes "0#0", and a zero on either axis is treated as no saved
         // point.
-        if (st.Contains("#"))
+        if (pos.Contains("#"))
         {
-            string[] st2 = st.Split('#');
-            float f1 = float.Parse(st2[0]);
-            float f2 = float.Parse(st2[1]);
+            string[] coordinates = pos.Split('#');
+            float x = float.Parse(coordinates[0]);
+            float y = float.Parse(coordinates[1]);
 
-            if (f1 != 0 && f2 != 0)
-                transform.position = new Vector3(f1, f2, transform.position.z);
+            if (x != 0 && y != 0)
+                transform.position = new Vector3(x, y, transform.position.z);
         
         }
     

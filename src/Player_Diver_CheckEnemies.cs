@@ -43,12 +43,12 @@ public class Player_Diver_CheckEnemies : MonoBehaviour
 
             if (target)
             {
-                Transform fT = target.FindChild("centerPos");
+                Transform centerPos = target.FindChild("centerPos");
 
-                if (fT)
+                if (centerPos)
                 {
 
-                    aim.position = fT.position;
+                    aim.position = centerPos.position;
                 }
                 else 
                 {

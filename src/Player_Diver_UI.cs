@@ -31,13 +31,13 @@ public class Player_Diver_UI : MonoBehaviour
         orginalHealth = health;
         orginalOxygen = oxygen_value;
 
-        string s = Application.loadedLevelName;
+        string levelName = Application.loadedLevelName;
 
         // Levels named with "2" drain oxygen at 75%, with "3" at 50%; a name with both uses 75%.
-        if (s.Contains("2"))
+        if (levelName.Contains("2"))
             dec_oxygen *= .75f;
         
-        else if (s.Contains("3"))
+        else if (levelName.Contains("3"))
             dec_oxygen *= .5f;
 
 
@@ -92,15 +92,15 @@ public class Player_Diver_UI : MonoBehaviour
     void ChangeHealthValue(string name)
     {
 
-        string[] st = name.Split('_');
+        string[] parts = name.Split('_');
         // Amount is the text after the last underscore, for example "enemy_bullet_0.2" gives 0.2;
         // a non-number throws.
-        float f = float.Parse(st[st.Length - 1], System.Globalization.CultureInfo.InvariantCulture);
+        float amount = float.Parse(parts[parts.Length - 1], System.Globalization.CultureInfo.InvariantCulture);
 
         // Damage names subtract, any other name adds health, capped at the starting value.
         if (name.Contains("bullet") || name.Contains("SimKhardar") || name.Contains("Min"))
         {
-            health -= f;
+            health -= amount;
 
             if (audio_onStrike)
             {
@@ -110,7 +110,7 @@ public class Player_Diver_UI : MonoBehaviour
             }
         }
         else
-            health += f;
+            health += amount;
 
         if (health > orginalHealth)
         {

@@ -127,9 +127,9 @@ public class Player_Ship : MonoBehaviour
         string pos = PlayerPrefs.GetString(Application.loadedLevelName + "_PlayerPosition");
         if (pos.Contains("#"))
         {
-            string[] ss = pos.Split('#');
-            float x = float.Parse(ss[0]);
-            float y = float.Parse(ss[1]);
+            string[] coordinates = pos.Split('#');
+            float x = float.Parse(coordinates[0]);
+            float y = float.Parse(coordinates[1]);
             if (x != 0 && y != 0)
                 transform.position = new Vector3(x,y,transform.position.z);
         }
@@ -168,9 +168,9 @@ public class Player_Ship : MonoBehaviour
         }
 
         // The lose count is kept per level and is reset to 0 by OnResetPoint.
-        int num = PlayerPrefs.GetInt(Application.loadedLevelName + "_LoseCount", 0);
-        num++;
-        PlayerPrefs.SetInt(Application.loadedLevelName + "_LoseCount", num);
+        int loseCount = PlayerPrefs.GetInt(Application.loadedLevelName + "_LoseCount", 0);
+        loseCount++;
+        PlayerPrefs.SetInt(Application.loadedLevelName + "_LoseCount", loseCount);
         Camera.main.transform.FindChild("lose").gameObject.SetActive(true);
     }
     void OnAlert(bool b)

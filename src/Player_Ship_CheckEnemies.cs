@@ -47,9 +47,9 @@ public class Player_Ship_CheckEnemies : MonoBehaviour
 
         if (target)
         {
-            Transform t = target.FindChild("centerPos");
-            if (t)
-                aim.position = t.position;
+            Transform centerPos = target.FindChild("centerPos");
+            if (centerPos)
+                aim.position = centerPos.position;
             else
                 aim.position = target.position;
 

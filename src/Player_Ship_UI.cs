@@ -39,14 +39,14 @@ public class Player_Ship_UI : MonoBehaviour
     {
         orginalHealth = health;
         orginalFuel = fuel;
-        string n = Application.loadedLevelName;
+        string levelName = Application.loadedLevelName;
         // Fuel burns 3/4 as fast on levels whose name contains "2" and half as fast on "3". "2" is
         // tested first.
-        if (n.Contains("2"))
+        if (levelName.Contains("2"))
         {
             decFuel *= 3f/4f;
         }
-        else if(n.Contains("3"))
+        else if(levelName.Contains("3"))
         {
             decFuel *= 0.5f;
         }
@@ -120,19 +120,19 @@ public class Player_Ship_UI : MonoBehaviour
     //------------------------------------------------------------------
     void ChangeFuelValue(string name)
     {
-        string[] n = name.Split('_');
+        string[] parts = name.Split('_');
         // The amount is the text after the last "_", e.g. "fuel_box_0.25" adds 0.25. A name
         // without a numeric suffix throws.
-        float hv = float.Parse(n[n.Length - 1], System.Globalization.CultureInfo.InvariantCulture);
-        fuel += hv;
+        float amount = float.Parse(parts[parts.Length - 1], System.Globalization.CultureInfo.InvariantCulture);
+        fuel += amount;
         fuel = Mathf.Clamp01(fuel);
     }
 
     //------------------------------------------------------------------
     void ChangeHealthValue(string name)
     {
-        string[] n = name.Split('_');
-        float hv = float.Parse(n[n.Length - 1], System.Globalization.CultureInfo.InvariantCulture);
+        string[] parts = name.Split('_');
+        float amount = float.Parse(parts[parts.Length - 1], System.Globalization.CultureInfo.InvariantCulture);
 
 
         // These sources do damage unless the shield is up; every other name heals.
@@ -140,13 +140,13 @@ public class Player_Ship_UI : MonoBehaviour
         {
             if (!shield.gameObject.activeSelf)
             {
-                health -= hv;
+                health -= amount;
                 SendMessage("Strike");
             }
         }
         else
         {
-            health += hv;
+            health += amount;
 
         }
 

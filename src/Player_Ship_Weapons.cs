@@ -231,17 +231,17 @@ public class Player_Ship_Weapons : MonoBehaviour {
 		// This key is never written by OnSetPoint; the "_bulletCount" value read below overrides
 		// it whenever one is saved.
 		bulletIndex = PlayerPrefs.GetInt(Application.loadedLevelName + "_bulletIndex",bulletIndex);
-		var paused = PlayerPrefs.GetInt(Application.loadedLevelName + "_bombCount",-1);
-		if(paused != -1){
-			bomb_count = paused;
+		var saved = PlayerPrefs.GetInt(Application.loadedLevelName + "_bombCount",-1);
+		if(saved != -1){
+			bomb_count = saved;
 		}
-		paused = PlayerPrefs.GetInt(Application.loadedLevelName + "_bulletCount",-1);
-		if(paused != -1){
-			bulletIndex = paused;
+		saved = PlayerPrefs.GetInt(Application.loadedLevelName + "_bulletCount",-1);
+		if(saved != -1){
+			bulletIndex = saved;
 		}
-		paused = PlayerPrefs.GetInt(Application.loadedLevelName + "_specialWeapon",specialWeaponIndex);
-		if(paused != -1){
-			specialWeaponIndex = paused;
+		saved = PlayerPrefs.GetInt(Application.loadedLevelName + "_specialWeapon",specialWeaponIndex);
+		if(saved != -1){
+			specialWeaponIndex = saved;
 		}
 		bulletCount_ui.GetComponent<Text>().text = bulletIndex.ToString();
 		Dec_Bomb_Bar(bomb_count);

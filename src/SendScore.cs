@@ -153,17 +153,17 @@ public class SendScore : MonoBehaviour
     /// Expects "x:name=score:name=score..." with at least childCount entries; a shorter string or
     /// an entry without '=' throws.
     /// </summary>
-    void UsersScore(string ss)  
+    void UsersScore(string reply)  
     {
-        string[] ss1 = ss.Split(':');
+        string[] entries = reply.Split(':');
         for (int j = 1; j < scores.childCount; j++)
         {
             scores.FindChild(j.ToString()).GetComponent<Text>().enabled = true;
             userNames.FindChild(j.ToString()).GetComponent<Text>().enabled = true;
 
-            string[] ss2 = ss1[j].Split('=');
-            userNames.FindChild(j.ToString()).GetComponent<Text>().text = ss2[0];
-            scores.FindChild(j.ToString()).GetComponent<Text>().text = ss2[1];
+            string[] entry = entries[j].Split('=');
+            userNames.FindChild(j.ToString()).GetComponent<Text>().text = entry[0];
+            scores.FindChild(j.ToString()).GetComponent<Text>().text = entry[1];
         }
         myRank.GetComponent<Text>().enabled = true;
     }

@@ -34,11 +34,11 @@ public class SetPoint : MonoBehaviour {
         {
             ejraShod = true;
 
-            string s = Application.loadedLevelName;
+            string levelName = Application.loadedLevelName;
 
             // Dynamite timers are cancelled only in Day scenes for points marked as night
             // missions.
-            if(s.Contains("Day") && inMissionForNight)
+            if(levelName.Contains("Day") && inMissionForNight)
                 GameObject.FindWithTag("DynamiteTimes").SendMessage("CancelTimers");
 
             // Sends OnSetPoint to every GameObject in the scene, which costs time in proportion to
@@ -49,12 +49,12 @@ public class SetPoint : MonoBehaviour {
                 gameObjects[i].SendMessage("OnSetPoint", transform, SendMessageOptions.DontRequireReceiver);
             }
 
-            if (s.Contains("Night") && inMissionForNight)
+            if (levelName.Contains("Night") && inMissionForNight)
             {
                 SaveMission();
             }
 
-            if (s.Contains("Day") && inMissionForDay)
+            if (levelName.Contains("Day") && inMissionForDay)
             {
                 SaveMission();
             }

@@ -8,16 +8,16 @@ public class TotalScore : MonoBehaviour
 	// Use this for initialization
 	void Awake ()
 	{
-	   string ss = PlayerPrefs.GetString("GameOver", "false");
+	   string gameOver = PlayerPrefs.GetString("GameOver", "false");
 	   // Until the game is over, the total is rebuilt from the Day1-3 and Night1-3 scores each
 	   // time.
-	   if (ss == "false")
+	   if (gameOver == "false")
 	   {
            for (int i = 1; i < 4; i++)
            {
-               int t1 = EncryptedPlayerPrefs.GetInt("Day" + i + "_score", 0);
-               int t2 = EncryptedPlayerPrefs.GetInt("Night" + i + "_score", 0);
-               score += t1 + t2;
+               int dayScore = EncryptedPlayerPrefs.GetInt("Day" + i + "_score", 0);
+               int nightScore = EncryptedPlayerPrefs.GetInt("Night" + i + "_score", 0);
+               score += dayScore + nightScore;
            }
 
 	       EncryptedPlayerPrefs.SetInt("TotalScore", score);

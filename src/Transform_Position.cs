@@ -188,28 +188,28 @@ public class Transform_Position : MonoBehaviour {
 
 
             
-            float lol = Delta + counter;
+            float newPosition = Delta + counter;
             // The position is clamped to the range, so an overshoot never leaves [mini, maxi].
-            if (lol < mini)
+            if (newPosition < mini)
             {
                 
-                lol = mini;
+                newPosition = mini;
             }
-            else if (lol > maxi)
+            else if (newPosition > maxi)
             {
-                lol = maxi;
+                newPosition = maxi;
             }
             if (x)
             {
-                v.x = lol;
+                v.x = newPosition;
             }
             else if (y)
             {
-                v.y = lol;
+                v.y = newPosition;
             }
             else
             {
-                v.z = lol;
+                v.z = newPosition;
             }
 
             mytransform.localPosition = v;

@@ -118,17 +118,17 @@ public class Transition : MonoBehaviour
 
     void SaveNextLevelName()
     {
-        string s = PlayerPrefs.GetString("GameOver", "false");
-        if (s == "true")
+        string gameOver = PlayerPrefs.GetString("GameOver", "false");
+        if (gameOver == "true")
             return;
 
-        string s1 = Application.loadedLevelName;
+        string levelName = Application.loadedLevelName;
         // Only the last character is read, so names must end in one digit: Day2 leads to Night3,
         // Day3 to Day4, and Night2 to Day2.
-        char c = s1[s1.Length - 1];
+        char c = levelName[levelName.Length - 1];
         int i = 0;
 
-        if (s1.Contains("Day"))
+        if (levelName.Contains("Day"))
         {
             i = int.Parse(c.ToString());
             if (i < 3)
@@ -140,7 +140,7 @@ public class Transition : MonoBehaviour
                 PlayerPrefs.SetString("LevelToPlay", "Day4");
             }
         }
-        else if (s1.Contains("Night"))
+        else if (levelName.Contains("Night"))
         {
             i = int.Parse(c.ToString());
             PlayerPrefs.SetString("LevelToPlay", "Day" + i.ToString());

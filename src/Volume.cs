@@ -19,10 +19,10 @@ public class Volume : MonoBehaviour {
 	public bool justForNight = false ;
 
 	void Awake(){
-		string ln = Application.loadedLevelName;
-		if(ln.Contains("Day") && justForNight){
+		string levelName = Application.loadedLevelName;
+		if(levelName.Contains("Day") && justForNight){
 			Destroy(gameObject);
-		}else if(ln.Contains("Night") && justForDay){
+		}else if(levelName.Contains("Night") && justForDay){
 			Destroy(gameObject);
 		}	
 	

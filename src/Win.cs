@@ -10,17 +10,17 @@ public class Win : MonoBehaviour {
 	private int medalCount = 3 , medalCounter = 0 ;
 	
 	private int health ;
-	private bool checked1 = false ;
+	private bool isChecked = false ;
 	private bool enableMedal = false ;
-	private int score1 ; 
+	private int levelScore ; 
 	private int timeSurvive ;
 	private int bestTime ;
 	private int targetTime ;
 	
 	void OnPopUp(){
 		// Runs once, so later pop-ups cannot add the level score twice.
-		if( checked1 ) return ;
-		checked1 = true ;
+		if( isChecked ) return ;
+		isChecked = true ;
 		
 		GameObject.FindWithTag("Player").SendMessage( "GetHealth" );
 		GameObject.FindWithTag("Player").SendMessage( "GetLevelScore" );
@@ -32,9 +32,9 @@ public class Win : MonoBehaviour {
 		    go.SendMessage("OnWinLevel",SendMessageOptions.DontRequireReceiver);
 		}
 		
-		string LevelRemoved = PlayerPrefs.GetString(  Application.loadedLevelName+"_dynamiteTimer"  , "true" ) ;
+		string dynamiteTimer = PlayerPrefs.GetString(  Application.loadedLevelName+"_dynamiteTimer"  , "true" ) ;
 		// An explicit "false" for this level's dynamite timer costs one medal.
-		if(LevelRemoved == "false" ) { medalCount-- ; }
+		if(dynamiteTimer == "false" ) { medalCount-- ; }
 		
 		// CalcTimes must run before CalcScore, because CalcScore uses the target and survive times
 		// that CalcTimes sets.
@@ -76,38 +76,38 @@ public class Win : MonoBehaviour {
 	
 	
 	void CalcScore(){
-		print( "LevelScore="+score1 );
+		print( "LevelScore="+levelScore );
 		// Remaining time is the target minus the survive time. Only a positive remainder scores,
 		// and it is tripled on Night levels: 30 s left gives 90.
 		targetTime = targetTime-timeSurvive ;
 		if(targetTime>0){
 			if(Application.loadedLevelName.Contains("Day")){
-				score1 += targetTime ;
+				levelScore += targetTime ;
 				print( "Time="+targetTime.ToString() );
 			}else if(Application.loadedLevelName.Contains("Night")){
-				score1 += targetTime * 3 ;
+				levelScore += targetTime * 3 ;
 				print( "Time="+(targetTime*3).ToString() );
 			}
 		}
 
-		score1 += health ;
+		levelScore += health ;
 		print( "health="+health.ToString() );
 		
-		score1 += medalCount * 500 ;
+		levelScore += medalCount * 500 ;
 		print ( "Medal="+ (medalCount*500).ToString() );
 		
 		
 		int loseCount = PlayerPrefs.GetInt(Application.loadedLevelName+"_LoseCount" , 0 );
 		// Losses are capped at 10, so the penalty is at most 2000.
 		loseCount = Mathf.Clamp(loseCount,0,10);
-		score1 -= loseCount * 200;
+		levelScore -= loseCount * 200;
 		print( "LoseCount="+(loseCount*200).ToString() );
 		
-		score.SendMessage("PrintNumber",score1);
+		score.SendMessage("PrintNumber",levelScore);
 		PlayerPrefs.SetInt(Application.loadedLevelName+"_Medal",medalCount);
 		transform.Find("/Transition").SendMessage("SaveNextLevelName");
 		
-		EncryptedPlayerPrefs.SetInt( Application.loadedLevelName+"_score" , score1 );
+		EncryptedPlayerPrefs.SetInt( Application.loadedLevelName+"_score" , levelScore );
 	}
 	
 	void CalcTimes () {
@@ -143,7 +143,7 @@ public class Win : MonoBehaviour {
 	}
 	
 	void GetLevelScore(int s){
-		score1 += s ;
+		levelScore += s ;
 	}
 
 }
