@@ -52,7 +52,7 @@ namespace UnityEngine
     {
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
-        public const int IgnoreRaycastLayer = 2;
+        const int ignoreRaycastLayer = 2;
 
         static IEnumerable<Collider2D> Colliders() =>
             Engine.objects.Where(o => !o.prefab && !o.destroyed && o.activeInHierarchy)
@@ -61,7 +61,7 @@ namespace UnityEngine
         /// <summary>A zero-direction ray: the nearest (lowest z) enabled collider holding the point.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
         {
-            var hit = Colliders().Where(c => c.gameObject.layer != IgnoreRaycastLayer && c.Contains(origin))
+            var hit = Colliders().Where(c => c.gameObject.layer != ignoreRaycastLayer && c.Contains(origin))
                 .OrderBy(c => c.transform.position.z).FirstOrDefault();
             return new RaycastHit2D { collider = hit, point = origin };
         }
