@@ -47,8 +47,8 @@ public class MouseClick : MonoBehaviour {
 			if(gameOver == "true" && lvl_gameOver == "false")
 			{
 				PlayerPrefs.SetString(Application.loadedLevelName + "_GameOver", "true");
-				GameObject[] obj1 = FindObjectsOfType(typeof(GameObject)) as GameObject[];
-				foreach(GameObject o in obj1) {
+				GameObject[] gameObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+				foreach(GameObject o in gameObjects) {
 					o.SendMessage("OnResetPoint", SendMessageOptions.DontRequireReceiver);
 				}
 			}
@@ -63,8 +63,8 @@ public class MouseClick : MonoBehaviour {
 			}
 		}
 		
-		GameObject[] obj1 = FindObjectsOfType(typeof(GameObject)) as GameObject[];
-		foreach(GameObject o in obj1) {
+		GameObject[] gameObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+		foreach(GameObject o in gameObjects) {
 			o.SendMessage("OnStartLevel", SendMessageOptions.DontRequireReceiver);
 		}
 		
