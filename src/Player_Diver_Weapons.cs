@@ -38,13 +38,13 @@ public class Player_Diver_Weapons : MonoBehaviour
     bool underWater;
     bool enablePlayer = true;
 
-    int orginalBulletCounter,orginalBbulletSymbol,orginalbombCount;
+    int orginalBulletCounter,orginalBulletSymbol,orginalBombCount;
 	// Use this for initialization
 	void Awake()
     {
-        orginalBbulletSymbol = bulletSymbol;
+        orginalBulletSymbol = bulletSymbol;
         orginalBulletCounter = bulletCounter;
-        orginalbombCount = bombIndex;
+        orginalBombCount = bombIndex;
 
         // UI children are named "1".."n"; icons beyond the starting count are removed.
         for (int i = 1; i < bombCount.childCount + 1; i++)
@@ -271,7 +271,7 @@ public class Player_Diver_Weapons : MonoBehaviour
 
         // A box first restores one spare magazine; with all present, or the current magazine
         // empty, it refills the current magazine instead.
-        if (bulletSymbol < orginalBbulletSymbol && bulletCounter > 0)
+        if (bulletSymbol < orginalBulletSymbol && bulletCounter > 0)
         {
 
             bulletSymbol++;
@@ -284,7 +284,7 @@ public class Player_Diver_Weapons : MonoBehaviour
 
         }
 
-        bombIndex = orginalbombCount;
+        bombIndex = orginalBombCount;
     
         CalcBombs();
         PrintBullets();
@@ -426,9 +426,9 @@ public class Player_Diver_Weapons : MonoBehaviour
     void OnSetPoint()
     {
 
-        bulletSymbol = orginalBbulletSymbol;
+        bulletSymbol = orginalBulletSymbol;
         bulletCounter = orginalBulletCounter;
-        bombIndex = orginalbombCount;
+        bombIndex = orginalBombCount;
 
         CalcBombs();
         PrintBullets();
