@@ -7,13 +7,13 @@ public class DownloadImage : MonoBehaviour {
 		WWW www=new WWW(url);
 		yield return www;
 		print (www.text);
-		string[] ss=www.text.Split('#');
-		if(ss.Length < 2 || ss[0].Length < 4) yield break;
-		string link=ss[0].Remove(0,4);
+		string[] parts=www.text.Split('#');
+		if(parts.Length < 2 || parts[0].Length < 4) yield break;
+		string link=parts[0].Remove(0,4);
 		link="http://"+link;
 		
 		transform.name=link;
-		url=ss[1];
+		url=parts[1];
 		www=new WWW(url);
 		StartCoroutine(SetSprite(www));
 	}

@@ -40,10 +40,10 @@ public class Dynamite_Times : MonoBehaviour {
 		for(int i=1; i<transform.childCount+1 ; i++){
 			Transform tr=transform.FindChild("aim"+i);
 			// Each aim's mm:ss text is parsed back to seconds, so 02:05 is saved as 125.
-			string s=tr.FindChild("Text").GetComponent<UnityEngine.UI.Text>().text;
-			string[] b=s.Split(':');
-			int min=int.Parse(b[0]);
-			int sec=int.Parse(b[1]);
+			string text=tr.FindChild("Text").GetComponent<UnityEngine.UI.Text>().text;
+			string[] parts=text.Split(':');
+			int min=int.Parse(parts[0]);
+			int sec=int.Parse(parts[1]);
 			int tSec=min*60+sec;
 			PlayerPrefs.SetInt(Application.loadedLevelName+"_aim"+i,tSec);
 		}
@@ -66,9 +66,9 @@ public class Dynamite_Times : MonoBehaviour {
 		// Decremented because SetTimes ends in NextDynamite, which adds one back.
 		dynamiteIndex--;
 		for(int i=1; i<transform.childCount+1 ; i++){
-			int tt=PlayerPrefs.GetInt(Application.loadedLevelName+"_aim"+i,times[i-1]);
-			if(tt!=-1)
-				times[i-1]=tt;
+			int savedTime=PlayerPrefs.GetInt(Application.loadedLevelName+"_aim"+i,times[i-1]);
+			if(savedTime!=-1)
+				times[i-1]=savedTime;
 		}
 		SetTimes();
 	}

@@ -75,9 +75,9 @@ public class Enemy : MonoBehaviour {
 				Camera.main.transform.SendMessage("Lock_Camera",false);
 				// Counter key is level name, underscore, object name; renaming the object starts a
 				// new count.
-				int m = PlayerPrefs.GetInt(Application.loadedLevelName+"_"+transform.name,0);
-				m++;
-				PlayerPrefs.SetInt(Application.loadedLevelName+"_"+transform.name,m);
+				int score = PlayerPrefs.GetInt(Application.loadedLevelName+"_"+transform.name,0);
+				score++;
+				PlayerPrefs.SetInt(Application.loadedLevelName+"_"+transform.name,score);
 				PlayerPrefs.SetString(Application.loadedLevelName+"_Mission_"+transform.name,"true");
 
 				Transform mission_Complete = GameObject.FindWithTag("MissionComplete").transform.GetChild(0);

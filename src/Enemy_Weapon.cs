@@ -93,34 +93,34 @@ public class Enemy_Weapon : MonoBehaviour {
 		Vector3 dis = (src - des);
 		// With dis.x equal to 0 the slope is infinite or NaN.
 		float slope = dis.y/dis.x;
-		Vector2 n2 =Vector2.zero ;
+		Vector2 direction =Vector2.zero ;
 		if(slope >= 1)
         {
-			n2.x = 1 / slope;
-			n2.y = 1;
+			direction.x = 1 / slope;
+			direction.y = 1;
 		}else 
 		if(slope < 1 && slope >= 0)
         {
-			n2.y = slope;
-			n2.x = 1;
+			direction.y = slope;
+			direction.x = 1;
 		}else
 		if(slope <= -1)
         {
-			n2.x =  -1/slope;
-			n2.y  = -1;
+			direction.x =  -1/slope;
+			direction.y  = -1;
 		}else
 		if(slope > -1 && slope <= 0)
         {
-			n2.y =  slope;
-			n2.x  = 1;
+			direction.y =  slope;
+			direction.x  = 1;
 		}
 
 		// The slope loses which side the player is on, so the vector is flipped when the source is
 		// left of the target.
 		if(dis.x<0){
-			n2 *= -1;
+			direction *= -1;
 		}
-		zAngle =  ((Mathf.Atan2(n2.y,n2.x)*Mathf.Rad2Deg));
+		zAngle =  ((Mathf.Atan2(direction.y,direction.x)*Mathf.Rad2Deg));
 			// Plus 90 degrees, because the launcher points along its local Y axis.
 			luncher.localEulerAngles=Vector3.forward*(zAngle+90);
 	}

@@ -34,9 +34,9 @@ public class HealthBar : MonoBehaviour {
             // A mirrored enemy has its bar mirrored back so the bar reads the right way.
             if (transform.localScale.x < 0)
             {
-                Vector3 s = health_object.GetComponent<RectTransform>().localScale;
-                s.x *= -1;
-                health_object.GetComponent<RectTransform>().localScale = s;
+                Vector3 scale = health_object.GetComponent<RectTransform>().localScale;
+                scale.x *= -1;
+                health_object.GetComponent<RectTransform>().localScale = scale;
             }
         }
         // Sets the scale for the bar fill: with starting health 4, zaribHealth is 0.25, so 2

@@ -109,26 +109,25 @@ public class InGamePlay_LevelBar : MonoBehaviour {
 	
 		surviveTime++;
 
-		// Shown as minutes:seconds despite the names; h is whole minutes and m the leftover
-		// seconds, e.g. 125 gives 02:05.
-		int h = (surviveTime / 60);
-		int m = surviveTime % 60;
+		// Shown as minutes:seconds, e.g. 125 gives 02:05.
+		int min = (surviveTime / 60);
+		int sec = surviveTime % 60;
 
-		string H = h.ToString();
-		string M = m.ToString();
+		string minText = min.ToString();
+		string secText = sec.ToString();
 
-		if(h < 10){
-			H = "0" + H;
+		if(min < 10){
+			minText = "0" + minText;
 		}
 
-		if(m < 10){
-			M = "0" + M;
+		if(sec < 10){
+			secText = "0" + secText;
 		}
 
 		// From 60 minutes on, the display stops updating while the count keeps going.
-		if(h < 60 && m < 60){
+		if(min < 60 && sec < 60){
 			// time
-			timer.GetComponent<Text>().text = H + ":" + M;
+			timer.GetComponent<Text>().text = minText + ":" + secText;
 		}
 
 		Invoke("StartTimer",1.0f);

@@ -27,10 +27,10 @@ public class InGame_Guide1 : MonoBehaviour {
 	}
 
 	void OnGuide(){
-		Transform go = Camera.main.transform.FindChild("Guide");
+		Transform guideRoot = Camera.main.transform.FindChild("Guide");
 		// Depends on the exact depth of the Guide hierarchy under the camera; a change in nesting
 		// breaks this.
-		Transform guide = go.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(0);
+		Transform guide = guideRoot.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetChild(0);
 		
 		guide.GetComponent<UnityEngine.UI.Image>().sprite = guideSprite;
 		guide.GetComponent<UnityEngine.UI.Image>().SetNativeSize();

@@ -8,8 +8,8 @@ public class LevelMenu : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		string s = PlayerPrefs.GetString("GameOver","false");
-		if(s == "true"){
+		string gameOverString = PlayerPrefs.GetString("GameOver","false");
+		if(gameOverString == "true"){
 			gameOver = true;
 		}
 

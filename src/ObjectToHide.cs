@@ -36,9 +36,9 @@ public class ObjectToHide : MonoBehaviour {
 
 	// For gameover
 		
-		string go = PlayerPrefs.GetString("GameOver","false");
+		string gameOverString = PlayerPrefs.GetString("GameOver","false");
 		// Only the exact string "true" counts; any other saved value leaves gameOver false.
-		if(go == "true"){
+		if(gameOverString == "true"){
 			gameOver = true ;
 		}
 	// end gameover 

@@ -37,13 +37,13 @@ public class OnDay_OnBroken : MonoBehaviour {
 	// Use this for initialization
 	void Start () {	
 		
-		string l = PlayerPrefs.GetString("LevelDesign" + name + transform.position.x + "+" + transform.position.y, "default");	
+		string savedStatus = PlayerPrefs.GetString("LevelDesign" + name + transform.position.x + "+" + transform.position.y, "default");	
 
 		if(Application.loadedLevelName.Contains("Day") == true) {
-			if(destroyOnBroken == true && l == "broken") {
+			if(destroyOnBroken == true && savedStatus == "broken") {
 				Destroy(gameObject);
 			}
-			else if(onBroken_Day && l == "broken") {
+			else if(onBroken_Day && savedStatus == "broken") {
 				GetComponent <SpriteRenderer>().sprite = onBroken_Day;
 				if(destroyColliderOnBroken == true) {
 					Destroy(collider2D);

@@ -49,7 +49,7 @@ public class Player_Diver_Moving : MonoBehaviour
 
     void CheckJoySticks()
     {
-        float f = 0;
+        float magnitude = 0;
         Vector3 angle = moveJoy.MoveInput();
         if (angle != Vector3.zero)
         {
@@ -57,7 +57,7 @@ public class Player_Diver_Moving : MonoBehaviour
             float ang = Mathf.Atan2(angle.y, angle.x) * Mathf.Rad2Deg;
             ang -= 90;
 
-            f = angle.magnitude;
+            magnitude = angle.magnitude;
             transform.eulerAngles = Vector3.forward * ang;
 
         }
@@ -86,7 +86,7 @@ public class Player_Diver_Moving : MonoBehaviour
 
         // Above 0.1 the tools are told once that the diver moves; flags prevent resending every
         // step.
-        if (f > .1f)
+        if (magnitude > .1f)
         {
 
             if (toolsShown)
@@ -116,12 +116,12 @@ public class Player_Diver_Moving : MonoBehaviour
 
 
         // Swimming needs input above 0.25, being above water and the fire joystick released.
-        if ((f > .25f && !underWater && !pressbulletJoy))
+        if ((magnitude > .25f && !underWater && !pressbulletJoy))
         {
             if (!animation.isPlaying)
                 animation.Play();
 
-            transform.Translate(Vector3.up * f * speed_animation * speed * Time.deltaTime);
+            transform.Translate(Vector3.up * magnitude * speed_animation * speed * Time.deltaTime);
 
             if (!audio.isPlaying)
             {

@@ -150,15 +150,15 @@ public class Player_Diver_Weapons : MonoBehaviour
     void Bomb_Loading()
     {
 
-        float f = bomb_loading.GetComponent<Image>().fillAmount;
+        float fillAmount = bomb_loading.GetComponent<Image>().fillAmount;
 
         // 50 steps of 0.02 s, so the bomb reload takes about one second and resets the bar to
         // empty.
-        f += .02f;
-        if (f > 1)
+        fillAmount += .02f;
+        if (fillAmount > 1)
         {
 
-            f = 0;
+            fillAmount = 0;
             letShootBomb = true;
 
         
@@ -169,7 +169,7 @@ public class Player_Diver_Weapons : MonoBehaviour
 
 
 
-        bomb_loading.GetComponent<Image>().fillAmount = f;
+        bomb_loading.GetComponent<Image>().fillAmount = fillAmount;
 
 
     

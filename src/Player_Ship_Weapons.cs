@@ -196,12 +196,12 @@ public class Player_Ship_Weapons : MonoBehaviour {
 	void Dec_Bomb_Bar(int bombCount){
 		for(var i = 0 ; i < bomb_bar.childCount ; i++){
 			var childName = i.ToString();
-			var b = bomb_bar.FindChild(childName);
+			var icon = bomb_bar.FindChild(childName);
 			// Icon i shows while i is below the count, so a count of 3 shows icons 0, 1 and 2.
 			if(i <= bombCount - 1){
-				b.renderer.enabled = true;
+				icon.renderer.enabled = true;
 			}else{
-				b.renderer.enabled = false;
+				icon.renderer.enabled = false;
 			}
 		}
 		bomb_bar_font.GetComponent<Text>().text = bombCount.ToString();

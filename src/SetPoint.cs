@@ -74,13 +74,13 @@ public class SetPoint : MonoBehaviour {
     {
         // The cast truncates, so any gap under 2 units, either side, discards the point as already
         // reached.
-        int i = (int)(player.position.y - transform.position.y);
-        i = Mathf.Abs(i);
+        int gap = (int)(player.position.y - transform.position.y);
+        gap = Mathf.Abs(gap);
         
-        if (i < 2)
+        if (gap < 2)
         { 
             print(transform.name);
-            print(i);
+            print(gap);
             Destroy(gameObject);
         }
         else
@@ -98,9 +98,9 @@ public class SetPoint : MonoBehaviour {
     {    
         // Completion count per level and point, kept separately from the "_Mission_" true/false
         // flag.
-        int i = PlayerPrefs.GetInt(Application.loadedLevelName + "_" + transform.name, 0);
-        i = i + 1;
-        PlayerPrefs.SetInt(Application.loadedLevelName + "_" + transform.name, i);
+        int score = PlayerPrefs.GetInt(Application.loadedLevelName + "_" + transform.name, 0);
+        score = score + 1;
+        PlayerPrefs.SetInt(Application.loadedLevelName + "_" + transform.name, score);
 
         Transform t = GameObject.FindWithTag("MissionComplete").transform.GetChild(0);
 
